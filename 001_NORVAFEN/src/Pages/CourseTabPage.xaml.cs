@@ -1,0 +1,24 @@
+#region Using
+using IO.Swagger.Model;
+using NORVAFEN.Pages;
+using NORVAFEN.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+#endregion
+
+namespace NORVAFEN.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CourseTabPage : TabbedPage
+    {
+        #region Constructor
+        public CourseTabPage(string _title, EnLesson obj)
+        {
+            InitializeComponent();
+            // The XAML Title binding resolves against this view model, built from the title and
+            // lesson.
+            BindingContext = new CourseVM(_title, obj);
+        }
+        #endregion
+    }
+}

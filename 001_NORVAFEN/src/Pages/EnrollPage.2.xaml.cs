@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+using NORVAFEN.Models;
+using NORVAFEN.Services;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NORVAFEN.Pages {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class EnrollPage : ContentPage {
+		public EnrollPage () {
+			InitializeComponent ();
+		}
+	}
+}

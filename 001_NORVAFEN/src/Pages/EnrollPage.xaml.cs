@@ -1,0 +1,48 @@
+using System;
+using NORVAFEN.Controls;
+using NORVAFEN.Helpers;
+using NORVAFEN.Models;
+using NORVAFEN.ViewModels;
+using NORVAFEN.Views;
+using NORVAFEN.Views.Student;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NORVAFEN.Pages
+{
+    [XamlFilePath("Pages\\EnrollPage.xaml")]
+    public partial class EnrollPage : ContentPage
+    {
+        public EnrollVM ViewModel { get; set; }
+
+        public EnrollPage(IO.Swagger.Model.EnCourse course)
+        {
+            InitializeComponent();
+        }
+
+        public EnrollPage(IO.Swagger.Model.EnCategory category)
+        {
+            InitializeComponent();
+
+            if (UtilHelper.EnrollViewModelx == null)
+            {
+                ViewModel = new EnrollVM(category);
+            }
+            else
+            {
+                ViewModel = UtilHelper.EnrollViewModelx;
+            }
+            UtilHelper.EnrollViewModelx = null;
+            this.BindingContext = ViewModel;
+            ViewModel.Refresh("Text");
+        }
+
+        async void CloseTapped(object sender, EventArgs e)
+        {
+            if (this.Navigation.ModalStack.Count > 0)
+            {
+                await Navigation.PopModalAsync();
+            }
+        }
+    }
+}

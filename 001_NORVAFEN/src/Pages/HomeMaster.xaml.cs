@@ -1,0 +1,23 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using NORVAFEN.ViewModels;
+namespace NORVAFEN.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomeMaster : ContentPage
+    {
+        public ListView ListView;
+
+        public MainPageVM MainPageVM { get; set; }
+
+
+        public HomeMaster()
+        {
+            InitializeComponent();
+            MainPageVM = Home.MainPageVM;
+            BindingContext = MainPageVM;
+            ListView = MenuItemsListView;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Xamarin.Forms;
+
+namespace NORVAFEN.ViewModels
+{
+    public class LanguageViewModel : BaseViewModel
+    {
+
+        FlowDirection direction;
+
+        public LanguageViewModel()
+        {
+           
+        }
+        public FlowDirection Direction
+        {
+            set
+            {
+                direction = value;
+                OnPropertychnaged("Direction");
+                Utils.Util.Direction = value;
+                Pages.Home.MainPageVM?.IPropertyChanged();
+
+            }
+        }
+    }
+}
