@@ -154,6 +154,49 @@ namespace NORVAFEN.Droid {
             private Animator() {
             }
         }
+        
+        public partial class Style {
+            
+            static Style() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private Style() {
+            }
+        }
+        
+        public class Id {
+            public const int toolbar = 2131230720;
+            
+            static Id() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Id() {
+            }
+        }
+        
+        public class Layout {
+            public const int Toolbar = 2131427328;
+            
+            static Layout() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Layout() {
+            }
+        }
+        
+        public class Mipmap {
+            public const int appicon = 2131558400;
+            
+            static Mipmap() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Mipmap() {
+            }
+        }
     }
 }
 #pragma warning restore 1591

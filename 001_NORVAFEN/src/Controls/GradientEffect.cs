@@ -26,6 +26,14 @@ namespace NORVAFEN.Controls
         Horizontal,
         Vertical,
         LeftDiagonal,
-        RightDiagonal
+        RightDiagonal,
+        LeftToRight,
+        RightToLeft,
+        BottomToTop,
+        TopToBottom,
+        BottomRightToTopLeft,
+        BottomLeftToTopRight,
+        TopRightToBottomLeft,
+        TopLeftToBottomRight
     }
 }

@@ -3,7 +3,6 @@ using NORVAFEN.Pages;
 using NORVAFEN.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static NORVAFEN.Pages.LoginPage;
 using NORVAFEN.Helpers;
 using NORVAFEN.ViewModels;
 

@@ -8,7 +8,6 @@ using NORVAFEN.Controls;
 using System.Threading.Tasks;
 using NORVAFEN.Utils;
 using NORVAFEN.Models;
-using NORVAFEN.DataAccess;
 using Xamarin.Forms;
 using IO.Swagger.Model;
 using IO.Swagger.Api;

@@ -14,8 +14,6 @@ using NORVAFEN.Controls;
 using NORVAFEN.Helpers;
 using NORVAFEN.PopupPages;
 using NORVAFEN.Utils;
-using Syncfusion.SfComboBox.XForms;
-using Syncfusion.SfProgressBar.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using NORVAFEN.CustomModels;
 using NORVAFEN.NestedLayouts;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using IO.Swagger.Model;
 using Rg.Plugins.Popup.Services;
 using NORVAFEN.Controls;
 using NORVAFEN.LanguageResources;
-using NORVAFEN.Popups;
 using NORVAFEN.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using Plugin.InputKit.Shared.Controls;
 using Rg.Plugins.Popup.Services;
 using NORVAFEN.Controls;
 using NORVAFEN.Helpers;
@@ -159,6 +158,13 @@ namespace NORVAFEN.Pages
             {
                 await Navigation.PushModalAsync(new EnrollPage(Course));
             }
+        }
+
+        // Marks the course as requested once AttachReceipt's receipt is accepted.
+        public void RequestedEnrolled()
+        {
+            Course.isRequestedEnroll = true;
+            enrollTxt.Text = "Request Pending";
         }
 
         // Enrolls the in course.

@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 using IO.Swagger.Api;
 using IO.Swagger.Client;
 using IO.Swagger.Model;
-using Plugin.InputKit;
 
 namespace NORVAFEN.Pages
 {

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using NORVAFEN.Models;
-using NORVAFEN.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

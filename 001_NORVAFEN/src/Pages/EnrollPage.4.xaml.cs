@@ -5,14 +5,8 @@ using NORVAFEN.ViewModels;
 
 namespace NORVAFEN.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EnrollPage : ContentPage
     {
-        public EnrollPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateMonthItemTemplate()
         {
             return new DataTemplate(() =>
@@ -40,6 +34,13 @@ namespace NORVAFEN.Pages
                 monthLabel.SetBinding(Label.TextProperty, "Month");
                 layout.Children.Add(monthLabel);
 
+                var amountLabel = new Label
+                {
+                    TextColor = (Color)FindStaticResource("Gradient1")
+                };
+                amountLabel.SetBinding(Label.TextProperty, "Amount", stringFormat: "{0:N2}");
+                layout.Children.Add(amountLabel);
+
                 var separator = new BoxView
                 {
                     HeightRequest = 0.8,
@@ -57,6 +58,9 @@ namespace NORVAFEN.Pages
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
+            // App.xaml keeps its fonts as OnPlatform<string>: give the platform's value.
+            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value) && value is OnPlatform<string> onPlatform)
+                return (string)onPlatform;
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             throw new KeyNotFoundException($"StaticResource not found for key {key}");

@@ -3,14 +3,11 @@ using NORVAFEN.Controls;
 using NORVAFEN.Helpers;
 using NORVAFEN.Models;
 using NORVAFEN.ViewModels;
-using NORVAFEN.Views;
-using NORVAFEN.Views.Student;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace NORVAFEN.Pages
 {
-    [XamlFilePath("Pages\\EnrollPage.xaml")]
     public partial class EnrollPage : ContentPage
     {
         public EnrollVM ViewModel { get; set; }
@@ -23,6 +20,7 @@ namespace NORVAFEN.Pages
         public EnrollPage(IO.Swagger.Model.EnCategory category)
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(SelectedList, CreateMonthItemTemplate());
 
             if (UtilHelper.EnrollViewModelx == null)
             {

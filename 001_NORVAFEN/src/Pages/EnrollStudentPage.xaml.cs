@@ -1,5 +1,3 @@
-using ApiX;
-using Plugin.InputKit.Shared.Controls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

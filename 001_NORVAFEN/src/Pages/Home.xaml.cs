@@ -85,6 +85,10 @@ namespace NORVAFEN.Pages
                             if (UtilHelper.isPageAlreadyExist(typeof(Complaints), Navigation)) break;
                             await Navigation.PushAsync(new Complaints());
                             break;
+                        case PageType.Attendance:
+                            if (UtilHelper.isPageAlreadyExist(typeof(MarkAttendancePage), Navigation)) break;
+                            await Navigation.PushAsync(new MarkAttendancePage());
+                            break;
                         case PageType.ComplaintPolicy:
                             if (UtilHelper.isPageAlreadyExist(typeof(WebViewPage), Navigation)) break;
                             await Navigation.PushAsync(new WebViewPage());

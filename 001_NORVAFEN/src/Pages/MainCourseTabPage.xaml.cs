@@ -1,7 +1,6 @@
 using IO.Swagger.Model;
 using NORVAFEN.ViewModels;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace NORVAFEN.Pages

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 using NORVAFEN.Helpers;
 using Rg.Plugins.Popup.Extensions;
-using Syncfusion.SfComboBox.XForms;
 using NORVAFEN.LanguageResources;
 
 namespace NORVAFEN.Pages

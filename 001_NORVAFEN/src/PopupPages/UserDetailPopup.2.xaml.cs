@@ -1,10 +1,7 @@
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;
-using NORVAFEN.Base;
 using NORVAFEN.Controls;
-using NORVAFEN.LocalDatabase.Table;
-using NORVAFEN.IServices;
 using System.Net.Http.Headers;
 using System.Runtime.Serialization;
 using Xamarin.Forms;
@@ -13,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NORVAFEN.PopupPages
 {
-    [DataContract]
     public partial class UserDetailPopup : PopupPage
     {
         private void InitializeComponent()
@@ -114,7 +110,7 @@ namespace NORVAFEN.PopupPages
             var surveyCoursesLayout = new StackLayout { Spacing = 10 };
             surveyCoursesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "User.SurveyCourses");
             var surveyCourseTemplate = new DataTemplate();
-            var templateLoader = new fv
+            var templateLoader = new AttemptTemplate
             {
                 parentValues = new object[] { surveyCourseTemplate, surveyCoursesLayout, dataAnalysisLayout, formLayout, formScroll, contentLayout, null, this },
                 root = this

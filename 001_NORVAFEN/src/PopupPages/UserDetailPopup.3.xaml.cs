@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NORVAFEN.PopupPages
 {
-    [DataContract]
     [XamlCompilationAttribute(XamlCompilationOptions.Compile)]
     public partial class UserDetailPopup : PopupPage
     {

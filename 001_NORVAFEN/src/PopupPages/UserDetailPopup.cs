@@ -7,6 +7,9 @@ namespace NORVAFEN.PopupPages
     {
         private sealed partial class AttemptTemplate
         {
+            internal object[] parentValues;
+            internal UserDetailPopup root;
+
             internal object LoadDataTemplate()
             {
                 var frame = new Frame

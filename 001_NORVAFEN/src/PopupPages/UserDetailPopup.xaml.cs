@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Pages;
 using NORVAFEN.Helpers;
 using NORVAFEN.Utils;
 using NORVAFEN.ViewModels;
-using Syncfusion.SfComboBox.XForms;
 using System;
 using System.Linq;
 using System.Runtime.Serialization;

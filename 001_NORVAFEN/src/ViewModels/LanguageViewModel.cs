@@ -13,6 +13,7 @@ namespace NORVAFEN.ViewModels
         }
         public FlowDirection Direction
         {
+            get => direction;
             set
             {
                 direction = value;

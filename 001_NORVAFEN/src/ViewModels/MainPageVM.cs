@@ -1,7 +1,6 @@
 using IO.Swagger.Api;
 using IO.Swagger.Model;
 using Rg.Plugins.Popup.Pages;
-using NORVAFEN.Api;
 using NORVAFEN.Enums;
 using NORVAFEN.LanguageResources;
 using NORVAFEN.Models;

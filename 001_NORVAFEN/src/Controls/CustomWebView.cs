@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace NORVAFEN.Controls
+{
+    public class CustomWebView : WebView
+    {
+        public string Url { get; set; } = "";
+    }
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace NORVAFEN.Controls
+{
+    public class DefaultEntry : Entry
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace NORVAFEN.Controls
+{
+    public class MyVideoView : View
+    {
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace NORVAFEN.Enums
+{
+    public enum ActivityType
+    {
+        AllCourses,
+        Courses,
+        Enrollment
+    }
+}

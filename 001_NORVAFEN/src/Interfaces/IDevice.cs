@@ -1,0 +1,7 @@
+namespace NORVAFEN.Interfaces
+{
+    public interface IDevice
+    {
+        string GetDeviceId();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Globalization;
+
+namespace NORVAFEN.Interfaces
+{
+    public interface ILocalize
+    {
+        CultureInfo GetCurrentCultureInfo();
+        void SetLocale(CultureInfo ci);
+    }
+}

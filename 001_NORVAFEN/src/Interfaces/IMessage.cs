@@ -1,0 +1,8 @@
+namespace NORVAFEN.Interfaces
+{
+    public interface IMessage
+    {
+        void showLongAlert(string message);
+        void showShortAlert(string message);
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace NORVAFEN.Interfaces
+{
+    public interface ISearchPage
+    {
+        event EventHandler<string> SearchBarTextChanged;
+        void OnSearchBarTextChanged(string text);
+    }
+}

@@ -1,0 +1,8 @@
+namespace NORVAFEN.Interfaces
+{
+    public interface IStorage
+    {
+        string GetData();
+        void SaveData();
+    }
+}

@@ -1,0 +1,8 @@
+namespace NORVAFEN.Models
+{
+    public class DownloadedFile
+    {
+        public int Id { get; set; }
+        public string Location { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace NORVAFEN.Utils
+{
+    public static class Constant
+    {
+        // FontAwesome "expand".
+        public const string IconsVideoFullScreen = "\uf065";
+    }
+}

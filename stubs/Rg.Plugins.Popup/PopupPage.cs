@@ -1,0 +1,13 @@
+// Stand-in for Rg.Plugins.Popup's PopupPage: a Forms page that PopupNavigation shows above the current page.
+using Rg.Plugins.Popup.Animations;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
+
+        public ScaleAnimation Animation { get; set; }
+    }
+}

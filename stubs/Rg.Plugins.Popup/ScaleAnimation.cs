@@ -1,0 +1,26 @@
+// Stand-in for Rg.Plugins.Popup's ScaleAnimation and MoveAnimationOptions: the settings a popup's XAML gives (nothing is drawn here).
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Enums
+{
+    public enum MoveAnimationOptions
+    {
+        Center
+    }
+}
+
+namespace Rg.Plugins.Popup.Animations
+{
+    public class ScaleAnimation
+    {
+        public Enums.MoveAnimationOptions PositionIn { get; set; }
+        public Enums.MoveAnimationOptions PositionOut { get; set; }
+        public double ScaleIn { get; set; }
+        public double ScaleOut { get; set; }
+        public uint DurationIn { get; set; }
+        public uint DurationOut { get; set; }
+        public Easing EasingIn { get; set; }
+        public Easing EasingOut { get; set; }
+        public bool HasBackgroundAnimation { get; set; }
+    }
+}
