@@ -49,6 +49,7 @@ namespace Launcher
             lock (alerts) alerts.Clear();
             Looper.MainLooper.Send(() =>
             {
+                NORVAFEN.Droid.MainActivity.Instance?.Finish();
                 shown.Clear();
                 while (PopupNavigation.Instance.PopupStack.Count > 0)
                     PopupNavigation.Instance.PopAsync();

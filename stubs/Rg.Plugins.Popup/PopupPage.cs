@@ -9,5 +9,8 @@ namespace Rg.Plugins.Popup.Pages
         public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
         public ScaleAnimation Animation { get; set; }
+
+        // Not handled: the device then closes the popup.
+        protected override bool OnBackButtonPressed() => false;
     }
 }

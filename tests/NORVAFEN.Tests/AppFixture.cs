@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Launcher;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
+using Server;
+using Xamarin.Forms;
+using Xunit;
+
+namespace NORVAFEN.Tests
+{
+    // The server stand-in on a free loopback port and the app on the device stand-in, started once for all tests.
+    public sealed class AppFixture : IDisposable
+    {
+        public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
+        public readonly WebApplication Server;
+        public readonly Phone Phone = new Phone();
+        public readonly string DeviceDir = Path.Combine(Path.GetTempPath(), "norvafen-device-" + Guid.NewGuid().ToString("N"));
+
+        public AppFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Environment.SetEnvironmentVariable("NORVAFEN_API_URL", url);
+            Environment.SetEnvironmentVariable("NORVAFEN_DEVICE_DIR", DeviceDir);
+            Environment.SetEnvironmentVariable("NORVAFEN_MEDIA_FILE", null);
+            Server = ServerHost.Create(new[] { "--urls", url });
+            Server.StartAsync().Wait();
+            Phone.Start();
+        }
+
+        public Store Store => Server.Services.GetRequiredService<Store>();
+
+        // A new install: the device's storage is wiped and the app starts again, nobody logged in.
+        public void Fresh()
+        {
+            if (Directory.Exists(DeviceDir))
+                Directory.Delete(DeviceDir, true);
+            Phone.Restart();
+            Phone.WaitIdle();
+        }
+
+        // Signs in through the sign-in page, as a user does, and waits for Home.
+        public void SignIn(string email, string password)
+        {
+            Fresh();
+            See("Login");
+            Phone.Tap("Login");
+            Phone.Type("Email", email);
+            Phone.Type("Password", password);
+            Phone.Tap("Sign In");
+            Assert.True(Phone.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is Pages.Home, Timeout), Phone.Render());
+            Phone.WaitIdle();
+        }
+
+        // Waits for a text on the screen, failing with the screen shown.
+        public void See(string text) => Assert.True(Phone.WaitFor(text, Timeout), "Not on screen: " + text + "\n" + Phone.Render());
+
+        public void Dispose()
+        {
+            Server.StopAsync().Wait();
+            if (Directory.Exists(DeviceDir))
+                Directory.Delete(DeviceDir, true);
+        }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture> { }
+}
