@@ -107,13 +107,16 @@ namespace NORVAFEN.Droid.Helpers
             return netLanguage;
         }
         /// <summary>
-        /// Sets both the formatting culture and the resource lookup culture, but only for the
-        /// calling thread. Other threads keep theirs.
+        /// Sets both the formatting culture and the resource lookup culture for the calling
+        /// thread, and as the default of threads that set none.
         /// </summary>
         public void SetLocale(CultureInfo ci)
         {
             Thread.CurrentThread.CurrentCulture = ci;
             Thread.CurrentThread.CurrentUICulture = ci;
+            // .NET undoes a thread culture set inside an async caller (LanguageSelector) when it returns.
+            CultureInfo.DefaultThreadCurrentCulture = ci;
+            CultureInfo.DefaultThreadCurrentUICulture = ci;
         }
     }
 }
