@@ -1,0 +1,175 @@
+using System;
+using System.Linq;
+using IO.Swagger.Api;
+using IO.Swagger.Model;
+using Xamarin.Forms;
+using Xunit;
+
+namespace NORVAFEN.Tests
+{
+    // A teacher's tools (add student, assign courses, enroll student) and the screens nothing opens
+    // (past papers, my orders, the course list).
+    [Collection("App")]
+    public class TeacherTests
+    {
+        readonly AppFixture app;
+        public TeacherTests(AppFixture app) { this.app = app; }
+
+        // Signs in and answers Home's microphone warning (Okay grants the permission).
+        void SignIn(string email, string password)
+        {
+            app.SignIn(email, password);
+            if (app.Phone.Render().Contains("Title: WARNING!!!"))
+                app.Phone.Answer("Ok");
+            app.Phone.WaitIdle();
+        }
+
+        void Open(Func<Page> page) => Android.OS.Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page()));
+
+        // The number of the first element of a kind whose text contains a part, or of the element after it.
+        int Num(string kind, string part = "", int after = 0)
+        {
+            var items = app.Phone.Screen().Where(i => i.Kind != "Title").ToList();
+            var i = items.FindIndex(x => x.Kind == kind && x.Text.Contains(part));
+            Assert.True(i >= 0, kind + " " + part + "\n" + app.Phone.Render());
+            return items[i + after].Number;
+        }
+
+        // Waits for the page shown (under any popup) to be a T.
+        bool On<T>() => app.Phone.WaitFor(() =>
+        {
+            Page page = Application.Current.MainPage;
+            page = page.Navigation.ModalStack.LastOrDefault() ?? page;
+            while (page is FlyoutPage || page is NavigationPage)
+                page = page is FlyoutPage f ? f.Detail : ((NavigationPage)page).CurrentPage;
+            return page is T;
+        }, AppFixture.Timeout);
+
+        [Fact]
+        public void AddStudentSavesTheStudentShowsHisLoginAndCopiesIt()
+        {
+            SignIn("imran@example.com", "Teacher@123");
+            app.Phone.Tap("Add Student");
+            app.See("Financial Accounting (FA)");
+            app.Phone.Tap("Save");
+            app.See("Please fill all data");
+            app.Phone.Answer("Ok");
+            app.Phone.Type("First Name", "Zoya");
+            app.Phone.Type("Last Name", "Added");
+            app.Phone.Type("Email", "zoya.added@example.com");
+            app.Phone.Type("Contact Number", "03000000001");
+            app.Phone.Pick(Num("Picker"), 2);
+            app.Phone.Tap("Add");
+            app.See("Selected Courses");
+            app.Phone.Tap("Save");
+            app.See("Player Key:");
+            var user = app.Store.Users.Last();
+            Assert.Equal(("Zoya", "Added"), (user.FirstName, user.LastName));
+            Assert.Contains(app.Store.Enrollments, e => e.StudentId == user.Id && e.CourseId == 3 && !e.Paid);
+            app.Phone.Tap("<f018f>");
+            Assert.Contains("- Password: " + user.Password, Xamarin.Essentials.Clipboard.GetTextAsync().Result);
+            app.Phone.Tap("Done");
+            Assert.True(On<Pages.HomeDetail>(), app.Phone.Render());
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
+        public void AssignCoursesEnrollsThePickedStudentInTheTickedCourses()
+        {
+            var last = "Assign" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var login = new DefaultApi().DefaultAddStudentAsync(new EnStudent
+            {
+                FirstName = "Omar", LastName = last, Email = "omar@example.com", ContactNo = "03000000002",
+                Courses = new System.Collections.Generic.List<EnSCourse> { new EnSCourse { CourseId = 2, Expiry = DateTime.Now.AddMonths(3) } },
+            }).Result.Data.Single();
+            SignIn("imran@example.com", "Teacher@123");
+            app.Phone.Tap("Assign Courses");
+            app.See("Strategic Business Reporting (SBR)");
+            app.Phone.Tap("Save");
+            app.See("Please select student");
+            app.Phone.Answer("Ok");
+            app.Phone.Tap("Please Select Student");
+            app.Phone.Type("Search Student", last.ToLower());
+            Assert.True(app.Phone.WaitFor(() => app.Phone.Screen().Count(i => i.Kind == "Row") == 1, AppFixture.Timeout), app.Phone.Render());
+            app.Phone.Tap("Omar " + last);
+            app.See("Omar " + last);
+            app.Phone.WaitIdle();
+            Assert.DoesNotContain("[x]", app.Phone.Render());
+            app.Phone.Check(Num("Row", "Management Accounting (MA)", 1));
+            app.Phone.Tap("Save");
+            Assert.True(On<Pages.HomeDetail>(), app.Phone.Render());
+            Assert.Contains(app.Store.Enrollments, e => e.CourseId == 2 && e.Paid && e.AssignedBy == 10 && app.Store.Users.Single(u => u.Id == e.StudentId).LastName == last);
+            // Picked again, the student comes with the assigned course ticked.
+            app.Phone.Tap("Assign Courses");
+            app.See("Please Select Student");
+            app.Phone.WaitIdle();
+            app.Phone.Tap("Please Select Student");
+            app.Phone.Tap("Omar " + last);
+            Assert.True(app.Phone.WaitFor(() => app.Phone.Screen().Single(i => i.Number == Num("Row", "Management Accounting (MA)", 1)).Text == "[x]", AppFixture.Timeout), app.Phone.Render());
+
+            SignIn(login.Email, login.Password);
+            app.Phone.Tap("My Courses");
+            app.See("Management Accounting (MA)");
+        }
+
+        [Fact]
+        public void EnrollStudentTileOpensThePage()
+        {
+            SignIn("nadia@example.com", "Teacher@123");
+            app.Phone.Tap("Enroll Student");
+            Assert.True(On<Pages.EnrollStudentPage>(), app.Phone.Render());
+            Assert.Contains("Title: Enroll Student", app.Phone.Render());
+        }
+
+        [Fact]
+        public void PastPapersBrowseFoldersAndOpenAFile()
+        {
+            app.Fresh();
+            Open(() => new Pages.CommonViewPage());
+            app.See("ICAEW Past Papers");
+            app.Phone.Tap("ACCA Past Papers");
+            app.See("BT March 2024.pdf");
+            Assert.DoesNotContain("ICAEW Past Papers", app.Phone.Render());
+            app.Phone.Tap("2023");
+            app.See("MA June 2023.pdf");
+            Assert.DoesNotContain("BT March 2024.pdf", app.Phone.Render());
+            app.Phone.Tap(Num("Tappable", "<f100>"));
+            app.See("BT March 2024.pdf");
+            app.Phone.Tap("BT March 2024.pdf");
+            Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Pages.WebDocumentViewer, AppFixture.Timeout), app.Phone.Render());
+            // No web view loads here, so the loader stays until back closes it.
+            app.Phone.WaitIdle();
+            app.Phone.Back();
+            app.Phone.Tap("<f060>");
+            app.Phone.Tap(Num("Tappable", "<f100>"));
+            app.See("ICAEW Past Papers");
+        }
+
+        [Fact]
+        public void MyOrdersListsTheStudentsOrders()
+        {
+            SignIn("ayesha@example.com", "Student@123");
+            Open(() => new Pages.MyOrders());
+            app.See("28-08-2024");
+            var screen = app.Phone.Render();
+            Assert.Contains("01-02-2023", screen);
+            Assert.Contains("Strategic Business Leader (SBL)", screen);
+            Assert.Contains("Paid 270", screen);
+            Assert.DoesNotContain("30-08-2024", screen);
+        }
+
+        [Fact]
+        public void CoursesPageListsSortsAndEnrolls()
+        {
+            app.Fresh();
+            Open(() => new Pages.CoursesPage("Courses"));
+            app.See("Strategic Business Reporting (SBR)");
+            Assert.Contains("Title: Courses", app.Phone.Render());
+            app.Phone.Tap(Num("Tappable", "All Qualifications"));
+            app.Phone.Tap(Num("Tappable", "ICAEW 5"));
+            Assert.Contains("Tappable: Sort by ICAEW", app.Phone.Render());
+            app.Phone.Tap("Enroll Now");
+            Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Pages.EnrollPage, AppFixture.Timeout), app.Phone.Render());
+        }
+    }
+}
