@@ -277,7 +277,13 @@ namespace Launcher
             foreach (var page in now.Where(p => !shown.Contains(p)).ToList())
             {
                 page.IsPlatformEnabled = true;
+                // The display gives the page its size (a phone's, in device-independent units).
+                if (page.Width <= 0)
+                    page.Layout(new Rectangle(0, 0, 360, 640));
                 page.SendAppearing();
+                // A web view shown loads its address and reports it loaded.
+                foreach (var web in Descendants(page).OfType<WebView>().Where(w => w.Source is UrlWebViewSource))
+                    ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, ((UrlWebViewSource)web.Source).Url, WebNavigationResult.Success));
             }
             shown.Clear();
             shown.AddRange(now);
@@ -422,7 +428,7 @@ namespace Launcher
             }
         }
 
-        // Like the Android adapter: the header and each row's view become logical children of the view.
+        // Like the Android adapter: the header, each row's view and the footer become logical children of the view.
         void WalkCollection(StructuredItemsView collection, List<Item> items)
         {
             if (collection.Header is View header)
@@ -449,6 +455,12 @@ namespace Launcher
                     views[data] = view;
                 }
                 AddRow(items, view, Select(collection, data));
+            }
+            if (collection.Footer is View footer)
+            {
+                if (footer.Parent == null)
+                    collection.AddLogicalChild(footer);
+                Walk(footer, items, false);
             }
             foreach (var gone in views.Keys.Where(k => !shown.Contains(k)).ToList())
             {

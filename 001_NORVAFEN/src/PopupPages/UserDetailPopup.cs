@@ -22,7 +22,7 @@ namespace NORVAFEN.PopupPages
 
                 var lblTitle = new Label();
                 lblTitle.SetBinding(Label.TextProperty, "Title");
-                lblTitle.FontFamily = (string)FindResource("SUB");
+                lblTitle.FontFamily = (OnPlatform<string>)FindResource("SUB");
                 stack.Children.Add(lblTitle);
 
                 var grid = new Grid

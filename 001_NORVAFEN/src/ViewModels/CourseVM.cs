@@ -48,6 +48,8 @@ namespace NORVAFEN.ViewModels
         {
             Attachments = new ObservableCollection<EnAttachment>(obj.Attachments);
             CourseAttachments = new ObservableCollection<EnAttachment2>(obj.CourseAttachments);
+            if (zv != null)
+                MessagingCenter.Unsubscribe<string, string>(zv, "DownloadFinishedMessage");
             Instance = this;
             VideoTappedCommand = new Command(VideoTapped);
             AddNewCommentCommand = new Command(AddNewComment);

@@ -77,6 +77,8 @@ namespace NORVAFEN.ViewModels
             User = new VideoUser { Name = login?.Name, RollNumber = login?.Id?.ToString() };
             IsLoading = true;
             Source = string.IsNullOrEmpty(url) ? null : VideoSource.FromUri(url);
+            // The institute's advert, served beside its files, plays before every lesson.
+            AdvSource = VideoSource.FromUri(Api.Model.Constants.BASE_IMAGE_URL + "advert.mp4");
             LoadRegistrationNo();
         }
 
