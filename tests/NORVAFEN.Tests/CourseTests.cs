@@ -113,6 +113,9 @@ namespace NORVAFEN.Tests
         public void AttachmentsDownloadAndOpenAgainFromTheirPathAndALinkOpensTheWebPage()
         {
             SignIn("ayesha@example.com");
+            OpenLesson(2);
+            var left = OnMain(Current);   // a lesson left before, not yet collected
+            app.Phone.Back();
             OpenLesson(1);
             app.Phone.Tap("Exam Kits");
             app.See("BT Exam Kit Questions 1-20");
@@ -127,6 +130,8 @@ namespace NORVAFEN.Tests
                 app.Phone.WaitIdle();
             });
             Assert.Contains("OPEN " + path, log);
+            Assert.DoesNotContain("EXCEPTION", log);
+            GC.KeepAlive(left);
             log = Log(() => { app.Phone.Tap("BT Study Text Chapter 1"); app.Phone.WaitIdle(); });
             Assert.Contains("OPEN " + path, log);
             Assert.DoesNotContain("DOWNLOADED", log);
