@@ -137,9 +137,7 @@ namespace NORVAFEN.Tests
             app.See("BT March 2024.pdf");
             app.Phone.Tap("BT March 2024.pdf");
             Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Pages.WebDocumentViewer, AppFixture.Timeout), app.Phone.Render());
-            // No web view loads here, so the loader stays until back closes it.
             app.Phone.WaitIdle();
-            app.Phone.Back();
             app.Phone.Tap("<f060>");
             app.Phone.Tap(Num("Tappable", "<f100>"));
             app.See("ICAEW Past Papers");
