@@ -243,6 +243,12 @@ namespace Xamarin.Forms.Platform.Android
         {
             this.application = application;
             Application.Current = application;
+            // As Android's platform does on a new main page: the modal pages shown over the old one go.
+            application.PropertyChanged += (s, e) =>
+            {
+                while (e.PropertyName == nameof(Application.MainPage) && application.MainPage?.Navigation.ModalStack.Count > 0)
+                    application.MainPage.Navigation.PopModalAsync(false);
+            };
             Views.RemoveAll(v => v is AndroidX.AppCompat.Widget.Toolbar);
             if (ToolbarResource != 0)
                 Views.Add(new AndroidX.AppCompat.Widget.Toolbar(this, new ToolbarMenu()) { Id = global::Android.Runtime.ResourceIdManager.GetId(GetType().Assembly, "Id", "toolbar") });
