@@ -401,6 +401,9 @@ namespace Launcher
                 case StructuredItemsView collection:
                     WalkCollection(collection, items);
                     return;
+                case WebView web:
+                    Add(items, "Web", web.Source is HtmlWebViewSource html ? Regex.Replace(html.Html ?? "", "<[^>]+>|\\s+", " ").Trim() : (web.Source as UrlWebViewSource)?.Url, web, null);
+                    return;
             }
             foreach (var child in ((IElementController)e).LogicalChildren.ToList())
                 Walk(child, items, folded);

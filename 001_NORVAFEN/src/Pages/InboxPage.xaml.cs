@@ -123,6 +123,7 @@ namespace NORVAFEN.Pages
                              StudentId = msg.StudentId,
                              StudentName = Util.IsStudent ? Util.User.Name : msg.FromName,
                              TeacherName = !Util.IsStudent ? Util.User.Name : msg.FromName,
+                             Name = chat.Name,
                              TimeStamp = msg.TimeStamp,
                              TeacherPhoto = msg.TeacherPhoto,
                              UnreadCount = ++chat.UnreadCount,
