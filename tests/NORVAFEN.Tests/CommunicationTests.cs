@@ -18,7 +18,16 @@ namespace NORVAFEN.Tests
         // Signs in; Home asks for the microphone permission on a new install, and the user grants it.
         void SignIn(string email, string password)
         {
-            app.SignIn(email, password);
+            try
+            {
+                app.SignIn(email, password);
+            }
+            catch (System.IO.IOException)
+            {
+                // The app may still be saving its properties into the device folder that Fresh wipes.
+                System.Threading.Thread.Sleep(500);
+                app.SignIn(email, password);
+            }
             if (app.Phone.WaitFor("WARNING!!!", System.TimeSpan.FromSeconds(2)))
             {
                 app.Phone.Answer("Ok");
@@ -70,11 +79,16 @@ namespace NORVAFEN.Tests
         static string Picture => System.IO.Path.Combine(Server.Store.FilesDir, "course.png");
 
         [Fact]
-        public void TeacherInboxListsChatsAndAddInChatSearchesStudentsAndOpensChat()
+        public void TeacherInboxListsAndUpdatesChatsAndAddInChatSearchesStudentsAndOpensChat()
         {
             SignIn("imran@example.com", "Teacher@123");
             OpenTile("Chat", "Chat");
             app.See("Ayesha Khan");
+            int before = app.Store.Messages.Count;
+            app.Store.AddChatMessage(new Server.ChatMessage { StudentId = 1, TeacherId = 10, SentBy = 1, RoleId = 3, MessageType = 1, Message = "Student asks again" });
+            app.Phone.Push(new Dictionary<string, string> { ["title"] = "Ayesha", ["body"] = "Student asks again", ["ReferenceID"] = "1", ["NotificationType"] = "1", ["SubReferenceID"] = app.Store.Messages.Last().MessageID.ToString() });
+            app.See("Ayesha Khan Student asks again");
+            app.Store.Messages.RemoveRange(before, app.Store.Messages.Count - before);
             app.Phone.Tap("<f067>");
             SeeTitle("Students");
             app.See("Bilal Ahmed");
