@@ -38,10 +38,20 @@ namespace NORVAFEN.Tests
         // A new install: the device's storage is wiped and the app starts again, nobody logged in.
         public void Fresh()
         {
-            if (Directory.Exists(DeviceDir))
-                Directory.Delete(DeviceDir, true);
-            Phone.Restart();
-            Phone.WaitIdle();
+            for (int attempt = 0; ; attempt++)
+            {
+                // The app may still be saving into the folder: try again for a moment.
+                for (int i = 0; Directory.Exists(DeviceDir); i++)
+                {
+                    try { Directory.Delete(DeviceDir, true); }
+                    catch (IOException) when (i < 20) { System.Threading.Thread.Sleep(100); }
+                }
+                Phone.Restart();
+                Phone.WaitIdle();
+                // A late save of the app just closed may have stored its login again: wipe again then.
+                if (attempt == 3 || !Android.OS.Looper.MainLooper.Send(() => Utils.Util.IsLoggedIn))
+                    break;
+            }
         }
 
         // Signs in through the sign-in page, as a user does, and waits for Home.
