@@ -72,7 +72,12 @@ namespace Launcher
 
         public void Tap(int n) => Touch(items => At(items, n), item => item.Touch);
 
-        public void Tap(string text) => Touch(items => Find(items.Where(i => i.Touch != null), text), item => item.Touch);
+        // A finger looks for the text first: the screen may still be loading.
+        public void Tap(string text)
+        {
+            WaitFor(() => Read().Any(i => i.Touch != null && Matches(i.Text, text)), TimeSpan.FromSeconds(10));
+            Touch(items => Find(items.Where(i => i.Touch != null), text), item => item.Touch);
+        }
 
         public void Check(int n) => Touch(items => At(items, n), item => item.Element is CheckBox || item.Element is Switch || item.Element is RadioButton ? item.Touch : null);
 

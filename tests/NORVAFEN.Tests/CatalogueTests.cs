@@ -32,6 +32,15 @@ namespace NORVAFEN.Tests
 
         void WaitShown<T>() => WaitShown(typeof(T));
 
+        // Back to Home; a loader still showing takes the first back, as on the phone.
+        void BackHome()
+        {
+            app.Phone.Back();
+            if (!app.Phone.WaitFor(() => Shown() is HomeDetail, TimeSpan.FromSeconds(3)))
+                app.Phone.Back();
+            WaitShown<HomeDetail>();
+        }
+
         void WaitShown(Type page)
         {
             Assert.True(app.Phone.WaitFor(() => Shown().GetType() == page, AppFixture.Timeout), "Not shown: " + page.Name + "\n" + app.Phone.Render());
@@ -194,8 +203,7 @@ namespace NORVAFEN.Tests
             {
                 app.Phone.Tap(tile);
                 WaitShown(page);
-                app.Phone.Back();
-                WaitShown<HomeDetail>();
+                BackHome();
             }
             Assert.DoesNotContain("Add Student", Screen());
 
@@ -213,8 +221,7 @@ namespace NORVAFEN.Tests
                 app.Phone.Tap(item);
                 WaitShown(page);
                 Assert.Equal(2, OnMain(() => Home.Navigation.NavigationStack.Count));
-                app.Phone.Back();
-                WaitShown<HomeDetail>();
+                BackHome();
             }
 
             SignInHome("imran@example.com", "Teacher@123");
@@ -222,8 +229,7 @@ namespace NORVAFEN.Tests
             {
                 app.Phone.Tap(tile);
                 WaitShown(page);
-                app.Phone.Back();
-                WaitShown<HomeDetail>();
+                BackHome();
             }
             Assert.DoesNotContain("Mark Attendance", Screen());
         }

@@ -157,7 +157,10 @@ namespace NORVAFEN.Tests
                 app.Phone.Type("Comment", text);
                 app.Phone.Tap("Add");
                 app.See("Comment Added SuccessFully!");
-                app.Phone.Answer("Ok");
+                // Ok closes the alert (under load the phone may show it a second time) and the comment shows.
+                for (var end = DateTime.UtcNow + AppFixture.Timeout; !app.Phone.Render().Contains(text) && DateTime.UtcNow < end; System.Threading.Thread.Sleep(100))
+                    if (app.Phone.Render().Contains("Comment Added SuccessFully!"))
+                        app.Phone.Answer("Ok");
                 app.See(text);
                 Assert.Contains(app.Store.Comments, c => c.LessonId == 2 && c.StdId == 1 && c.Content == text);
             }
