@@ -30,14 +30,6 @@ namespace NORVAFEN.Tests
             return email;
         }
 
-        // The first Home asks for the microphone; the user allows it.
-        void AllowMicrophone()
-        {
-            app.See("You must grant audio permission");
-            app.Phone.Answer("Ok");
-            Assert.True(app.Phone.WaitFor(() => Util.GetHasPermission(Permissions.Microphone), AppFixture.Timeout));
-        }
-
         void OpenSetting(string name)
         {
             app.Phone.Tap("Menu");
@@ -78,7 +70,7 @@ namespace NORVAFEN.Tests
             Assert.Equal(3, Main(() => Util.GetLogin().RoleId));
             Assert.True(app.Phone.WaitFor(() => Droid.MainActivity.Instance.Window.Flags.HasFlag(Android.Views.WindowManagerFlags.Secure), AppFixture.Timeout));
             Assert.True(app.Phone.WaitFor(() => store.FirebaseTokens.Values.Contains((user.Id, "token-signin")), AppFixture.Timeout));
-            AllowMicrophone();
+            app.AllowMicrophone();
             app.Phone.Tap("Menu");
             app.See("Nora Role");
             Assert.Contains(app.Phone.Screen(), i => i.Kind == "Image" && i.Text.EndsWith("/files/default.png"));
@@ -111,7 +103,7 @@ namespace NORVAFEN.Tests
             Assert.True(app.Phone.WaitFor(() => Current is Pages.Home, AppFixture.Timeout), app.Phone.Render());
             Assert.Equal(email, Main(() => Util.GetLogin().Email));
             Assert.Contains(app.Store.Users, u => u.Email == email && u.Password == "Secret@1" && u.Name == "Hina Aslam");
-            AllowMicrophone();
+            app.AllowMicrophone();
             app.Phone.Tap("Menu");
             app.See("Hina Aslam");
         }
@@ -122,7 +114,7 @@ namespace NORVAFEN.Tests
             app.SignIn("ayesha@example.com", "Student@123");
             Main(() => { var login = Util.GetLogin(); login.Name = "Old Name"; Util.SetLogin(login); return 0; });
             app.Phone.Restart();
-            AllowMicrophone();
+            app.AllowMicrophone();
             app.Phone.Tap("Menu");
             app.See("Ayesha Khan");
 
@@ -141,7 +133,7 @@ namespace NORVAFEN.Tests
             app.SignIn("imran@example.com", "Teacher@123");
             app.Phone.NewToken("token-logout");
             Assert.True(app.Phone.WaitFor(() => app.Store.FirebaseTokens.Values.Contains((10, "token-logout")), AppFixture.Timeout));
-            AllowMicrophone();
+            app.AllowMicrophone();
             app.Phone.Tap("Menu");
             app.Phone.Tap("Logout");
             Assert.True(app.Phone.WaitFor(() => Current is MainPage && Util.GetLogin() == null, AppFixture.Timeout), app.Phone.Render());
@@ -154,8 +146,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void ArabicSetsTheCultureAndRightToLeftAndSurvivesARestart()
         {
-            app.SignIn("sara@example.com", "Student@123");
-            AllowMicrophone();
+            app.SignInHome("sara@example.com", "Student@123");
             try
             {
                 app.Phone.Tap("Language");
@@ -183,8 +174,7 @@ namespace NORVAFEN.Tests
         public void EditProfileChecksTheFieldsAndSendsTheResizedPhoto()
         {
             var email = NewStudent("Secret@1");
-            app.SignIn(email, "Secret@1");
-            AllowMicrophone();
+            app.SignInHome(email, "Secret@1");
             OpenSetting("Edit Profile");
             app.See("Student");
             app.Phone.Type("First Name", "");
@@ -219,8 +209,7 @@ namespace NORVAFEN.Tests
         public void ChangePasswordChecksTheFieldsAndTheOldPassword()
         {
             var email = NewStudent("Secret@1");
-            app.SignIn(email, "Secret@1");
-            AllowMicrophone();
+            app.SignInHome(email, "Secret@1");
             OpenSetting("Change Password");
             app.Phone.Tap("Update");
             Alert("Please fill all fields", "Ok");

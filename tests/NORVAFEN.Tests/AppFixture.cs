@@ -67,6 +67,29 @@ namespace NORVAFEN.Tests
             Phone.WaitIdle();
         }
 
+        // The first Home asks for the microphone; the user allows it (MainActivity grants it).
+        public void AllowMicrophone()
+        {
+            See("You must grant audio permission to continue");
+            Phone.Answer("Ok");
+            Assert.True(Phone.WaitFor(() => Utils.Util.GetHasPermission(Permissions.Microphone), Timeout));
+            Phone.WaitIdle();
+        }
+
+        // Signs in on a new install and allows the microphone when Home asks for it.
+        public void SignInHome(string email, string password)
+        {
+            SignIn(email, password);
+            AllowMicrophone();
+        }
+
+        // Opens a page directly, as nothing in the app does for some screens.
+        public void Open(Func<Page> page)
+        {
+            Android.OS.Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page()));
+            Phone.WaitIdle();
+        }
+
         // Waits for a text on the screen, failing with the screen shown.
         public void See(string text) => Assert.True(Phone.WaitFor(text, Timeout), "Not on screen: " + text + "\n" + Phone.Render());
 

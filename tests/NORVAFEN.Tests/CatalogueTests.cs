@@ -64,8 +64,7 @@ namespace NORVAFEN.Tests
         // Signs in and answers Home's microphone warning (MainActivity grants it).
         void SignInHome(string email, string password)
         {
-            app.SignIn(email, password);
-            Alert("You must grant audio permission to continue");
+            app.SignInHome(email, password);
             app.See("Incentive Solution");
         }
 

@@ -15,37 +15,11 @@ namespace NORVAFEN.Tests
         readonly AppFixture app;
         public CommunicationTests(AppFixture app) { this.app = app; }
 
-        // Signs in; Home asks for the microphone permission on a new install, and the user grants it.
-        void SignIn(string email, string password)
-        {
-            try
-            {
-                app.SignIn(email, password);
-            }
-            catch (System.IO.IOException)
-            {
-                // The app may still be saving its properties into the device folder that Fresh wipes.
-                System.Threading.Thread.Sleep(500);
-                app.SignIn(email, password);
-            }
-            if (app.Phone.WaitFor("WARNING!!!", System.TimeSpan.FromSeconds(2)))
-            {
-                app.Phone.Answer("Ok");
-                app.Phone.WaitIdle();
-            }
-        }
-
-        // Taps a Home tile; the first tap after an install asks for the microphone permission first.
+        // Taps a Home tile (the microphone was allowed at sign-in).
         void OpenTile(string tile, string title)
         {
             app.See(tile);
             app.Phone.Tap(tile);
-            app.Phone.WaitIdle();
-            if (app.Phone.Render().Contains("WARNING!!!"))
-            {
-                app.Phone.Answer("Ok");
-                app.Phone.Tap(tile);
-            }
             SeeTitle(title);
             app.Phone.WaitIdle();
         }
@@ -62,12 +36,6 @@ namespace NORVAFEN.Tests
             }
         }
 
-        void Open(Page page)
-        {
-            Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page));
-            app.Phone.WaitIdle();
-        }
-
         void Alert(string text)
         {
             app.See(text);
@@ -75,13 +43,12 @@ namespace NORVAFEN.Tests
             app.Phone.WaitIdle();
         }
 
-
         static string Picture => System.IO.Path.Combine(Server.Store.FilesDir, "course.png");
 
         [Fact]
         public void TeacherInboxListsAndUpdatesChatsAndAddInChatSearchesStudentsAndOpensChat()
         {
-            SignIn("imran@example.com", "Teacher@123");
+            app.SignInHome("imran@example.com", "Teacher@123");
             OpenTile("Chat", "Chat");
             app.See("Ayesha Khan");
             int before = app.Store.Messages.Count;
@@ -107,7 +74,7 @@ namespace NORVAFEN.Tests
             ViewModels.ChatVM chat = null;
             try
             {
-                SignIn("ayesha@example.com", "Student@123");
+                app.SignInHome("ayesha@example.com", "Student@123");
                 OpenTile("Chat", "Chat");
                 app.Phone.Tap("Imran Qureshi");
                 app.See("Yes, chapters 1 to 4.");
@@ -158,7 +125,7 @@ namespace NORVAFEN.Tests
             int before = app.Store.Messages.Count;
             try
             {
-                SignIn("ayesha@example.com", "Student@123");
+                app.SignInHome("ayesha@example.com", "Student@123");
                 OpenTile("Chat", "Chat");
                 app.Phone.Tap("Imran Qureshi");
                 app.See("Yes, chapters 1 to 4.");
@@ -190,7 +157,7 @@ namespace NORVAFEN.Tests
             int complaints = app.Store.Complaints.Count, chats = app.Store.ComplaintChats.Count;
             try
             {
-                SignIn("ayesha@example.com", "Student@123");
+                app.SignInHome("ayesha@example.com", "Student@123");
                 OpenTile("Complaints", "Complaints");
                 app.See("Lecture 2 audio");
                 app.Phone.Tap(app.Phone.Screen().Last(i => i.Kind == "Button").Number);
@@ -232,11 +199,11 @@ namespace NORVAFEN.Tests
         [Fact]
         public void ComplaintPolicyShowsTheServersHtmlAndALinkOpensExternally()
         {
-            SignIn("ayesha@example.com", "Student@123");
+            app.SignInHome("ayesha@example.com", "Student@123");
             OpenTile("Complaint Policy", "Selmerix Complaint Policy");
             app.See("Every complaint is acknowledged within 2 working days.");
 
-            Open(new Pages.WebViewPage("https://example.com/notes"));
+            app.Open(() => new Pages.WebViewPage("https://example.com/notes"));
             app.See("https://example.com/notes");
             app.Phone.Tap(app.Phone.Screen().Last(i => i.Kind == "Toolbar").Number);
             Assert.Equal("https://example.com/notes", Xamarin.Essentials.Browser.LastUri);
@@ -248,8 +215,8 @@ namespace NORVAFEN.Tests
             int forums = app.Store.Forums.Count, discussions = app.Store.Discussions.Count;
             try
             {
-                SignIn("ayesha@example.com", "Student@123");
-                Open(new Pages.ForumPage());
+                app.SignInHome("ayesha@example.com", "Student@123");
+                app.Open(() => new Pages.ForumPage());
                 app.See("How do you plan for BT?");
                 app.Phone.Tap(app.Phone.Screen().Last(i => i.Kind == "Tappable").Number);
                 app.See("Category");
@@ -287,7 +254,7 @@ namespace NORVAFEN.Tests
             int attendances = app.Store.Attendances.Count;
             try
             {
-                SignIn("ayesha@example.com", "Student@123");
+                app.SignInHome("ayesha@example.com", "Student@123");
                 OpenTile("Mark Attendance", "Mark Attendance");
                 app.Phone.Scan("");
                 Alert("Empty result");

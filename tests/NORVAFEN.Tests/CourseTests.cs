@@ -23,7 +23,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void MyCoursesListsTheEnrolledCoursesAndALessonOpensWithTheStoredKey()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             app.Phone.Tap("My Courses");
             app.See("Strategic Business Leader (SBL)");
             Assert.DoesNotContain("Management Accounting", app.Phone.Render());
@@ -37,7 +37,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void WithoutAKeyTheLessonAsksForOneAndTheServerRefusesIt()
         {
-            SignIn("sara@example.com");
+            app.SignInHome("sara@example.com", "Student@123");
             app.Phone.Tap("My Courses");
             app.See("Financial Accounting (FA)");
             app.Phone.Tap("Financial Accounting (FA)");
@@ -58,7 +58,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void ALessonOfAnExpiredOrUnpaidCourseDoesNotOpen()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             app.Phone.Tap("My Courses");
             app.See("Strategic Business Leader (SBL)");
             app.Phone.Tap("Strategic Business Leader (SBL)");
@@ -68,7 +68,7 @@ namespace NORVAFEN.Tests
             app.Phone.Answer("Ok");
             // Management Accounting is only requested: its lessons, were they listed, say so.
             var requested = new DefaultApi().DefaultGetCoursesAsync(1).Result.Data.First(c => c.Id == 2);
-            Push(() => new MainCourseTabPage(requested, true));
+            app.Open(() => new MainCourseTabPage(requested, true));
             app.See("1 Cost classification");
             app.Phone.Tap("1 Cost classification");
             app.See("You must enroll in course to see detail");
@@ -80,7 +80,7 @@ namespace NORVAFEN.Tests
             var (id, email) = NewStudent();
             var survey = new EnSurveyCourse { Title = "Business and Technology (BT)", AttemptMonth1 = "March 2025", AttemptMonth2 = "June 2025" };
             Assert.Equal("Success", new DefaultApi().DefaultUpdateUserProfileAsync(new EnUser { Id = id, SurveyCourses = new List<EnSurveyCourse> { survey } }).Result.Message);
-            SignIn(email);
+            app.SignInHome(email, "Student@123");
             OpenLesson(1);
             app.See("Types of organisation and their purpose.");
             app.Phone.Tap("Lecture 1: organisations");
@@ -112,7 +112,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void AttachmentsDownloadAndOpenAgainFromTheirPathAndALinkOpensTheWebPage()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             OpenLesson(2);
             var left = OnMain(Current);   // a lesson left before, not yet collected
             app.Phone.Back();
@@ -143,7 +143,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void ALessonCommentIsStoredByTheServerAndShown()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             OpenLesson(2);
             app.See("Add Comment");
             app.Phone.Tap("Add Comment");
@@ -173,7 +173,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void TheVideoPlaysTheAdvertThenTheLessonWithTheWatermarkAndResumesWhereLeft()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             OpenLesson(1);
             app.Phone.Tap("Lecture 1: organisations");
             app.See("Skip");
@@ -203,7 +203,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void OnlineClassesShowTheirDatesAndOpenTheLinkOrSayItIsMalformed()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             app.Phone.Tap("My Courses");
             app.See("Business and Technology (BT)");
             app.Phone.Tap("Business and Technology (BT)");
@@ -221,7 +221,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void ASharedLectureOpensTheVideoPlayerWithItsVideo()
         {
-            SignIn("ayesha@example.com");
+            app.SignInHome("ayesha@example.com", "Student@123");
             app.Phone.Tap("Shared Lectures");
             app.See("Lecture 1: costs");
             app.Phone.Tap(app.Phone.Screen().First(i => i.Kind == "Tappable" && i.Text.Contains("Lecture 1: questions")).Number);
@@ -231,14 +231,6 @@ namespace NORVAFEN.Tests
             Assert.True(app.Phone.WaitFor(() => ((VideoPage)Modal()).ViewModel.VPlayer.CurrentTime.TotalSeconds >= 1, AppFixture.Timeout));
             app.Phone.Back();
             Assert.True(app.Phone.WaitFor(() => Util.GetVideoTime(12) > 0, AppFixture.Timeout), "not the shared video");
-        }
-
-        // Signs in and closes the audio permission warning the start may show.
-        void SignIn(string email)
-        {
-            app.SignIn(email, "Student@123");
-            if (app.Phone.Render().Contains("WARNING!!!"))
-                app.Phone.Answer("Ok");
         }
 
         // A new student, signed up through the API (password Student@123): its id and email.
@@ -253,11 +245,9 @@ namespace NORVAFEN.Tests
         void OpenLesson(int lessonId)
         {
             var lesson = new DefaultApi().DefaultGetLessonsAsync(1, 1).Result.Data.First(l => l.Id == lessonId);
-            Push(() => new CourseTabPage("Business and Technology (BT)", lesson));
+            app.Open(() => new CourseTabPage("Business and Technology (BT)", lesson));
             app.See(lesson.Title);
         }
-
-        void Push(Func<Page> page) => Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page()));
 
         static T OnMain<T>(Func<T> read) => Looper.MainLooper.Send(read);
 

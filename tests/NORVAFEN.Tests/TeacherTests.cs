@@ -15,17 +15,6 @@ namespace NORVAFEN.Tests
         readonly AppFixture app;
         public TeacherTests(AppFixture app) { this.app = app; }
 
-        // Signs in and answers Home's microphone warning (Okay grants the permission).
-        void SignIn(string email, string password)
-        {
-            app.SignIn(email, password);
-            if (app.Phone.Render().Contains("Title: WARNING!!!"))
-                app.Phone.Answer("Ok");
-            app.Phone.WaitIdle();
-        }
-
-        void Open(Func<Page> page) => Android.OS.Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page()));
-
         // The number of the first element of a kind whose text contains a part, or of the element after it.
         int Num(string kind, string part = "", int after = 0)
         {
@@ -48,7 +37,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void AddStudentSavesTheStudentShowsHisLoginAndCopiesIt()
         {
-            SignIn("imran@example.com", "Teacher@123");
+            app.SignInHome("imran@example.com", "Teacher@123");
             app.Phone.Tap("Add Student");
             app.See("Financial Accounting (FA)");
             app.Phone.Tap("Save");
@@ -82,7 +71,7 @@ namespace NORVAFEN.Tests
                 FirstName = "Omar", LastName = last, Email = "omar@example.com", ContactNo = "03000000002",
                 Courses = new System.Collections.Generic.List<EnSCourse> { new EnSCourse { CourseId = 2, Expiry = DateTime.Now.AddMonths(3) } },
             }).Result.Data.Single();
-            SignIn("imran@example.com", "Teacher@123");
+            app.SignInHome("imran@example.com", "Teacher@123");
             app.Phone.Tap("Assign Courses");
             app.See("Strategic Business Reporting (SBR)");
             app.Phone.Tap("Save");
@@ -107,7 +96,7 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("Omar " + last);
             Assert.True(app.Phone.WaitFor(() => app.Phone.Screen().Single(i => i.Number == Num("Row", "Management Accounting (MA)", 1)).Text == "[x]", AppFixture.Timeout), app.Phone.Render());
 
-            SignIn(login.Email, login.Password);
+            app.SignInHome(login.Email, login.Password);
             app.Phone.Tap("My Courses");
             app.See("Management Accounting (MA)");
         }
@@ -115,7 +104,7 @@ namespace NORVAFEN.Tests
         [Fact]
         public void EnrollStudentTileOpensThePage()
         {
-            SignIn("nadia@example.com", "Teacher@123");
+            app.SignInHome("nadia@example.com", "Teacher@123");
             app.Phone.Tap("Enroll Student");
             Assert.True(On<Pages.EnrollStudentPage>(), app.Phone.Render());
             Assert.Contains("Title: Enroll Student", app.Phone.Render());
@@ -125,7 +114,7 @@ namespace NORVAFEN.Tests
         public void PastPapersBrowseFoldersAndOpenAFile()
         {
             app.Fresh();
-            Open(() => new Pages.CommonViewPage());
+            app.Open(() => new Pages.CommonViewPage());
             app.See("ICAEW Past Papers");
             app.Phone.Tap("ACCA Past Papers");
             app.See("BT March 2024.pdf");
@@ -146,8 +135,8 @@ namespace NORVAFEN.Tests
         [Fact]
         public void MyOrdersListsTheStudentsOrders()
         {
-            SignIn("ayesha@example.com", "Student@123");
-            Open(() => new Pages.MyOrders());
+            app.SignInHome("ayesha@example.com", "Student@123");
+            app.Open(() => new Pages.MyOrders());
             app.See("28-08-2024");
             var screen = app.Phone.Render();
             Assert.Contains("01-02-2023", screen);
@@ -160,7 +149,7 @@ namespace NORVAFEN.Tests
         public void CoursesPageListsSortsAndEnrolls()
         {
             app.Fresh();
-            Open(() => new Pages.CoursesPage("Courses"));
+            app.Open(() => new Pages.CoursesPage("Courses"));
             app.See("Strategic Business Reporting (SBR)");
             Assert.Contains("Title: Courses", app.Phone.Render());
             app.Phone.Tap(Num("Tappable", "All Qualifications"));
