@@ -56,7 +56,17 @@ namespace Android.Views
 
     public abstract class ViewGroup : View
     {
+        readonly System.Collections.Generic.List<View> children = new System.Collections.Generic.List<View>();
+
         protected ViewGroup(Context context) : base(context) { }
+
+        public int ChildCount => children.Count;
+
+        public View GetChildAt(int index) => children[index];
+
+        public void AddView(View child) => children.Add(child);
+
+        public void RemoveView(View child) => children.Remove(child);
     }
 
     public enum LayoutDirection

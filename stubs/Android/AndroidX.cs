@@ -1,4 +1,4 @@
-// Stand-in for the AndroidX libraries (Toolbar, CardView, ViewCompat, NotificationCompat, ActivityCompat, ContextCompat), Firebase Messaging and Analytics, Plugin.CurrentActivity and the toolbar badge library (User.Badge).
+// Stand-in for the AndroidX libraries (Toolbar, SearchView, CardView, ViewCompat, NotificationCompat, ActivityCompat, ContextCompat), Firebase Messaging and Analytics, Plugin.CurrentActivity and the toolbar badge library (User.Badge).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,29 @@ namespace AndroidX.AppCompat.Widget
         internal Toolbar(Context context, IMenu menu) : base(context) { Menu = menu; }
 
         public IMenu Menu { get; }
+    }
+
+    public class SearchView : ViewGroup
+    {
+        public SearchView(Context context) : base(context) { }
+
+        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
+
+        public string Query { get; private set; }
+
+        /// <summary>Sets the text as typing does: QueryTextChange reports it (nothing here submits).</summary>
+        public void SetQuery(string query, bool submit)
+        {
+            Query = query;
+            QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(query));
+        }
+
+        public class QueryTextChangeEventArgs : EventArgs
+        {
+            public QueryTextChangeEventArgs(string newText) { NewText = newText; }
+
+            public string NewText { get; }
+        }
     }
 }
 
@@ -182,15 +205,9 @@ namespace Firebase.Analytics
             get { lock (logged) return logged.ToList(); }
         }
 
-        public static string UserId { get; private set; }
-
         public static FirebaseAnalytics GetInstance(Context context) => instance;
 
-        public void SetUserId(string id)
-        {
-            UserId = id;
-            Console.WriteLine("ANALYTICS user " + id);
-        }
+        public void SetUserId(string id) => Console.WriteLine("ANALYTICS user " + id);
 
         public void LogEvent(string name, Bundle parameters)
         {

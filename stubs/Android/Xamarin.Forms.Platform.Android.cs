@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android.dll (Forms.Init, ExportRendererAttribute, FormsAppCompatActivity, renderer bases, extensions): the Forms host without drawing.
+// Stand-in for Xamarin.Forms.Platform.Android.dll (Forms.Init, ExportRendererAttribute, FormsAppCompatActivity, Platform.CreateRendererWithContext, renderer bases, extensions): the Forms host without drawing.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -279,11 +279,34 @@ namespace Xamarin.Forms.Platform.Android
         protected FormsViewGroup(Context context) : base(context) { }
     }
 
-    public abstract class VisualElementRenderer<TElement> : FormsViewGroup where TElement : VisualElement
+    public interface IVisualElementRenderer : IRegisterable
+    {
+        void SetElement(VisualElement element);
+    }
+
+    public static class Platform
+    {
+        /// <summary>The renderer that the app registered (ExportRenderer) for the element's type, given the element; null where none is registered.</summary>
+        public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
+        {
+            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context);
+            renderer?.SetElement(element);
+            return renderer;
+        }
+    }
+
+    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer where TElement : VisualElement
     {
         protected VisualElementRenderer(Context context) : base(context) { }
 
         public TElement Element { get; private set; }
+
+        public void SetElement(VisualElement element)
+        {
+            var old = Element;
+            Element = (TElement)element;
+            OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
+        }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
         {
@@ -301,6 +324,11 @@ namespace Xamarin.Forms.Platform.Android
         public TNativeView Control { get; private set; }
 
         protected void SetNativeControl(TNativeView control) => Control = control;
+    }
+
+    public class PageRenderer : VisualElementRenderer<Page>
+    {
+        public PageRenderer(Context context) : base(context) { }
     }
 
     public abstract class ViewRenderer : ViewRenderer<View, global::Android.Views.View>

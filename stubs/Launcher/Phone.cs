@@ -35,6 +35,8 @@ namespace Launcher
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> rowViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         // The pages on the display, which have appeared.
         readonly List<Page> shown = new List<Page>();
+        // The renderer that the platform made for a page when it was first shown (null where the app registers none).
+        readonly ConditionalWeakTable<Page, object> renderers = new ConditionalWeakTable<Page, object>();
 
         public void Start()
         {
@@ -88,8 +90,9 @@ namespace Launcher
         {
             for (int i = 0; i < items.Count; i++)
             {
-                var placeholder = (items[i].Element as InputView)?.Placeholder;
-                if (items[i].Element is InputView && (Matches(placeholder, placeholderOrLabel) || i > 0 && items[i - 1].Kind == "Label" && Matches(items[i - 1].Text, placeholderOrLabel)))
+                var search = items[i].Element is AndroidX.AppCompat.Widget.SearchView;
+                var placeholder = search ? "Search" : (items[i].Element as InputView)?.Placeholder;
+                if ((items[i].Element is InputView || search) && (Matches(placeholder, placeholderOrLabel) || i > 0 && items[i - 1].Kind == "Label" && Matches(items[i - 1].Text, placeholderOrLabel)))
                     return items[i];
             }
             throw new InvalidOperationException("No entry for " + placeholderOrLabel);
@@ -208,6 +211,8 @@ namespace Launcher
                 return () => { entry.Text = text; if (enter) ((IEntryController)entry).SendCompleted(); };
             if (item.Element is Editor editor)
                 return () => { editor.Text = text; if (enter) ((IEditorController)editor).SendCompleted(); };
+            if (item.Element is AndroidX.AppCompat.Widget.SearchView search)
+                return () => search.SetQuery(text, enter);
             return null;
         }
 
@@ -282,6 +287,7 @@ namespace Launcher
             foreach (var page in now.Where(p => !shown.Contains(p)).ToList())
             {
                 page.IsPlatformEnabled = true;
+                renderers.GetValue(page, p => Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(p, NORVAFEN.Droid.MainActivity.Instance));
                 // The display gives the page its size (a phone's, in device-independent units).
                 if (page.Width <= 0)
                     page.Layout(new Rectangle(0, 0, 360, 640));
@@ -334,6 +340,11 @@ namespace Launcher
                     Add(items, "Toolbar", "Menu", flyout, () => flyout.IsPresented = true);
                 foreach (var toolbarItem in chain.SelectMany(p => p.ToolbarItems))
                     Add(items, "Toolbar", toolbarItem.Text, toolbarItem, () => ((IMenuItemController)toolbarItem).Activate());
+                // Views that the app put into the toolbar: a search view is typed into.
+                var toolbar = (AndroidX.AppCompat.Widget.Toolbar)NORVAFEN.Droid.MainActivity.Instance.FindViewById(NORVAFEN.Droid.Resource.Id.toolbar);
+                for (int i = 0; toolbar != null && i < toolbar.ChildCount; i++)
+                    if (toolbar.GetChildAt(i) is AndroidX.AppCompat.Widget.SearchView search)
+                        Add(items, "Search", InputText(search.Query, "Search", false), search, null);
                 foreach (var tabbed in chain.OfType<TabbedPage>())
                     foreach (var tab in tabbed.Children)
                         Add(items, "Tab", tab.Title, tab, () => tabbed.CurrentPage = tab);

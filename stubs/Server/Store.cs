@@ -11,7 +11,7 @@ namespace Server
         public JsonArray SurveyCourses;
         public string Name => (FirstName + " " + LastName).Trim();
     }
-    public class Profile : User { public string Image; public bool? IsAgree; }
+    public class Profile : User { public string Image; }
     public class Video { public int Id; public string URL, Title; }
     public class Attachment { public int Id; public int? Type, ContentType; public string Name, ActualName; }
     public class SubCategory { public int Id; public string Name, Description; }
@@ -38,7 +38,7 @@ namespace Server
     public class Contact { public string ContactNo, Email, Message, Name; }
     public class Attendance { public int? UserId; public DateTime Date; }
     public class CourseRequest { public int? CourseId; }
-    public class EnrollRequest { public int? StudentId, CourseId, SubCategoryId, CouponId; public double? Discount, Amount; public string Code, Reference, Refference; public List<CourseRequest> Courses; }
+    public class EnrollRequest { public int? StudentId, CourseId, SubCategoryId, CouponId; public double? Discount, Amount; public string Code, Reference; public List<CourseRequest> Courses; }
     public class StudentCourse { public int? CourseId; public DateTime? Expiry; }
     public class NewStudent { public string FirstName, LastName, Email, ContactNo; public List<StudentCourse> Courses; }
 
@@ -65,6 +65,7 @@ namespace Server
         static Res Ok(object data = null) => new(data, "Success");
         static Res Msg(string message, object data = null) => new(data, message);
         User UserOf(int? id) => Users.FirstOrDefault(u => u.Id == id);
+        bool EmailTaken(string email) => Users.Any(x => string.Equals(x.Email, email.Trim(), StringComparison.OrdinalIgnoreCase));
         static string PhotoOf(User u) => string.IsNullOrEmpty(u?.Photo) ? "default.png" : u.Photo;
         static bool IsTeacher(User u) => u?.RoleId == 2;
         static bool IsStudent(User u) => u != null && (u.RoleId ?? 3) == 3;
@@ -83,20 +84,6 @@ namespace Server
             return name;
         }
 
-        /// <summary>Not reachable from any route: lets tests mark a student's enrollment paid, as the institute's admin would.</summary>
-        public void MarkPaid(int studentId, int courseId)
-        {
-            Gate.Wait();
-            try
-            {
-                var e = EnrollmentOf(studentId, courseId);
-                if (e == null) Enrollments.Add(e = new Enrollment { StudentId = studentId, CourseId = courseId });
-                e.Paid = true;
-                e.Expiry = DateTime.Now.AddMonths(Math.Max(1, Courses.First(c => c.Id == courseId).Months));
-            }
-            finally { Gate.Release(); }
-        }
-
         // ---- users ----
         object LoginOf(User u) => new[] { new { u.Id, u.RoleId, u.Name, u.Email, Photo = PhotoOf(u), u.Key } };
 
@@ -109,7 +96,7 @@ namespace Server
         public Res Signup(User s)
         {
             if (string.IsNullOrWhiteSpace(s?.Email) || string.IsNullOrEmpty(s.Password)) return Msg("Email and password are required");
-            if (Users.Any(x => string.Equals(x.Email, s.Email.Trim(), StringComparison.OrdinalIgnoreCase))) return Msg("Email already exists");
+            if (EmailTaken(s.Email)) return Msg("Email already exists");
             var u = new User { Id = Users.Max(x => x.Id) + 1, RoleId = 3, Email = s.Email.Trim(), Password = s.Password, FirstName = s.FirstName, LastName = s.LastName, PhoneNum = s.PhoneNum, Photo = "default.png" };
             Users.Add(u);
             return Ok(LoginOf(u));
@@ -119,7 +106,7 @@ namespace Server
         {
             var u = UserOf(userId);
             return u == null ? Msg("User not found") : Ok(new[] { new { u.Id, u.FirstName, u.LastName, u.Email, u.PhoneNum, u.FatherName, u.ParentNo, u.ExternalRegno, u.Dob,
-                u.IsShare, IsAgree = u.IsShare, u.IsOnline, u.IsPhysical, u.SurveyCourses, Image = PhotoOf(u) } });
+                u.IsShare, u.IsOnline, u.IsPhysical, u.SurveyCourses, Image = PhotoOf(u) } });
         }
 
         public Res UpdateUserProfile(Profile p)
@@ -128,7 +115,7 @@ namespace Server
             if (u == null) return Msg("User not found");
             u.FirstName = p.FirstName ?? u.FirstName; u.LastName = p.LastName ?? u.LastName; u.PhoneNum = p.PhoneNum ?? u.PhoneNum;
             u.FatherName = p.FatherName ?? u.FatherName; u.ParentNo = p.ParentNo ?? u.ParentNo; u.ExternalRegno = p.ExternalRegno ?? u.ExternalRegno;
-            u.Dob = p.Dob ?? u.Dob; u.IsShare = p.IsShare ?? p.IsAgree ?? u.IsShare; u.IsOnline = p.IsOnline ?? u.IsOnline; u.IsPhysical = p.IsPhysical ?? u.IsPhysical;
+            u.Dob = p.Dob ?? u.Dob; u.IsShare = p.IsShare ?? u.IsShare; u.IsOnline = p.IsOnline ?? u.IsOnline; u.IsPhysical = p.IsPhysical ?? u.IsPhysical;
             u.SurveyCourses = p.SurveyCourses ?? u.SurveyCourses;
             if (!string.IsNullOrEmpty(p.Image))
             {
@@ -152,7 +139,8 @@ namespace Server
         public Res IsStudentActive(int? userId, string key)
         {
             var u = UserOf(userId);
-            return u == null || !string.IsNullOrEmpty(u.Key) && (!u.KeyActive || key != u.Key) ? Msg("Key Deactivated") : Ok();
+            // a key that the institute did not issue, or has deactivated, is refused as a licence server would
+            return u == null || string.IsNullOrEmpty(u.Key) || !u.KeyActive || key != u.Key ? Msg("Key Deactivated") : Ok();
         }
 
         /// <summary>Lesson access keys are issued by the institute only: every key typed in the app is refused.</summary>
@@ -179,19 +167,20 @@ namespace Server
 
         public Res AddStudent(NewStudent s)
         {
-            if (string.IsNullOrWhiteSpace(s?.FirstName) || string.IsNullOrWhiteSpace(s.LastName)) return Msg("First and last name are required");
+            if (string.IsNullOrWhiteSpace(s?.FirstName) || string.IsNullOrWhiteSpace(s.LastName) || string.IsNullOrWhiteSpace(s.Email)) return Msg("First name, last name and email are required");
+            if (EmailTaken(s.Email)) return Msg("Email already exists");
             var bad = s.Courses?.FirstOrDefault(x => !Courses.Any(c => c.Id == x.CourseId));
             if (bad != null) return Msg("Invalid course " + bad.CourseId);
             int id = Users.Max(x => x.Id) + 1;
             string Gen(string chars, int n) => new string(Enumerable.Range(0, n).Select(_ => chars[System.Random.Shared.Next(chars.Length)]).ToArray());
+            // the password is made up here; player keys are issued by the institute only, so none is given
             var u = new User { Id = id, RoleId = 3, FirstName = s.FirstName.Trim(), LastName = s.LastName.Trim(), PhoneNum = s.ContactNo, Photo = "default.png",
-                Email = $"{new string(s.FirstName.Where(char.IsLetterOrDigit).ToArray()).ToLower()}{id}@students.norvafen.edu",
-                Password = Gen("abcdefghjkmnpqrstuvwxyz23456789", 8), Key = "NVF-" + Gen("ABCDEFGHJKLMNPQRSTUVWXYZ23456789", 8) };
+                Email = s.Email.Trim(), Password = Gen("abcdefghjkmnpqrstuvwxyz23456789", 8) };
             Users.Add(u);
             // The courses chosen on the form are recorded as requests with their expiry; the course's teacher enrolls with SaveAssignCourse.
             foreach (var x in s.Courses ?? new())
                 if (EnrollmentOf(id, x.CourseId.Value) == null) Enrollments.Add(new Enrollment { StudentId = id, CourseId = x.CourseId.Value, Expiry = x.Expiry });
-            return Ok(new[] { new { u.Email, u.Password, u.Key } });
+            return Ok(new[] { new { u.Email, u.Password } });
         }
 
         // ---- courses ----
@@ -248,11 +237,7 @@ namespace Server
             return null;
         }
 
-        string Receipt(EnrollRequest r)
-        {
-            string b = !string.IsNullOrEmpty(r.Reference) ? r.Reference : r.Refference;
-            return string.IsNullOrEmpty(b) ? null : SaveFile(b) ?? "";
-        }
+        static string Receipt(EnrollRequest r) => string.IsNullOrEmpty(r.Reference) ? null : SaveFile(r.Reference) ?? "";
 
         public Res EnrollInCourse(int? studentId, int? courseId) => Msg(Request(studentId, courseId) ?? "Success");
 

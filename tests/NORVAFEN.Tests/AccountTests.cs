@@ -199,7 +199,9 @@ namespace NORVAFEN.Tests
             var user = app.Store.Users.Single(u => u.Email == email);
             Assert.Equal(("Rida Student", "03007654321"), (user.Name, user.PhoneNum));
             Assert.EndsWith(".jpg", user.Photo);
-            app.Phone.Back();
+            using (var photo = SkiaSharp.SKBitmap.Decode(Path.Combine(Server.Store.FilesDir, user.Photo)))
+                Assert.Equal((500, 500), (photo.Width, photo.Height));
+            Assert.True(app.Phone.WaitFor(() => Pages.Home.Navigation.NavigationStack.LastOrDefault() is Pages.Settings, AppFixture.Timeout), app.Phone.Render());
             app.Phone.Back();
             app.Phone.Tap("Menu");
             app.See("Rida Student");

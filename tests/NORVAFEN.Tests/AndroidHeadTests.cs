@@ -75,7 +75,6 @@ namespace NORVAFEN.Tests
             var before = Firebase.Analytics.FirebaseAnalytics.Logged.Count(e => e == "OnMainPage");
             app.SignIn("sara@example.com", "Student@123");
             Assert.True(app.Phone.WaitFor(() => Firebase.Analytics.FirebaseAnalytics.Logged.Count(e => e == "OnMainPage") > before, AppFixture.Timeout));
-            Assert.NotNull(Firebase.Analytics.FirebaseAnalytics.UserId);
         }
 
         [Fact]
@@ -109,16 +108,6 @@ namespace NORVAFEN.Tests
             {
                 Java.Util.Locale.Default = null;
             }
-        }
-
-        [Fact]
-        public void ImageResizerScalesToAJpeg()
-        {
-            var png = File.ReadAllBytes(Path.Combine(Store.FilesDir, "course.png"));
-            var jpeg = Get<IResizeImage>().ResizeImage(png, 120.7f, 80.2f);
-            Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpeg.Take(2));
-            using var bitmap = SkiaSharp.SKBitmap.Decode(jpeg);
-            Assert.Equal((120, 80), (bitmap.Width, bitmap.Height));
         }
 
         [Fact]

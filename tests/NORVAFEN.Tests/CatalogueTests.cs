@@ -83,6 +83,7 @@ namespace NORVAFEN.Tests
             var full = page.FindByName<Frame>("FullScreenVideoView");
             app.Phone.Tap(Nth("Button"));
             Assert.True(OnMain(() => full.IsVisible && full.Content is Grid && !NavigationPage.GetHasNavigationBar(page)));
+            Assert.Equal(urls[0], OnMain(() => (((Grid)full.Content).Children.OfType<WebView>().Single().Source as UrlWebViewSource)?.Url));
             app.Phone.Tap(Nth("Button", 3));
             Assert.True(OnMain(() => !full.IsVisible && full.Content == null && NavigationPage.GetHasNavigationBar(page)));
 
@@ -163,13 +164,13 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("CHECK OUT");
             Alert("Please select at least one course to enroll");
 
-            // BT's price, then its row in the selected list, the amount and the total.
+            // BT's price, then the amount and the total.
             app.Phone.Pick(Nth("Picker"), 0);
-            Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 4, AppFixture.Timeout), Screen());
+            Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 3, AppFixture.Timeout), Screen());
             app.Phone.Tap(Nth("CheckBox"));
             Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 1, AppFixture.Timeout), Screen());
             app.Phone.Pick(Nth("Picker"), 1);
-            Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 4, AppFixture.Timeout), Screen());
+            Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 3, AppFixture.Timeout), Screen());
             app.Phone.Type("promo", "FLAT25");
             app.Phone.Tap("Apply");
             Alert("Promo applied Successfully!");

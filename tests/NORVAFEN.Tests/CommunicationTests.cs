@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Android.OS;
-using NORVAFEN.Interfaces;
 using Xamarin.Forms;
 using Xunit;
 
@@ -51,6 +49,10 @@ namespace NORVAFEN.Tests
             app.SignInHome("imran@example.com", "Teacher@123");
             OpenTile("Chat", "Chat");
             app.See("Ayesha Khan");
+            app.Phone.Type("Search", "zzz");
+            Assert.DoesNotContain("Ayesha Khan", app.Phone.Render());
+            app.Phone.Type("Search", "");
+            app.See("Ayesha Khan");
             int before = app.Store.Messages.Count;
             app.Store.AddChatMessage(new Server.ChatMessage { StudentId = 1, TeacherId = 10, SentBy = 1, RoleId = 3, MessageType = 1, Message = "Student asks again" });
             app.Phone.Push(new Dictionary<string, string> { ["title"] = "Ayesha", ["body"] = "Student asks again", ["ReferenceID"] = "1", ["NotificationType"] = "1", ["SubReferenceID"] = app.Store.Messages.Last().MessageID.ToString() });
@@ -59,7 +61,7 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("<f067>");
             SeeTitle("Students");
             app.See("Bilal Ahmed");
-            Looper.MainLooper.Send(() => ((ISearchPage)TitleItem().Element).OnSearchBarTextChanged("SAR"));
+            app.Phone.Type("Search", "SAR");
             var screen = app.Phone.Render();
             Assert.Contains("Sara Malik", screen);
             Assert.DoesNotContain("Bilal Ahmed", screen);
@@ -129,6 +131,11 @@ namespace NORVAFEN.Tests
                 OpenTile("Chat", "Chat");
                 app.Phone.Tap("Imran Qureshi");
                 app.See("Yes, chapters 1 to 4.");
+                // The picture viewer, shown over the chat and closed, leaves the chat open to pushes.
+                app.Phone.Tap("course.png");
+                Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Pages.ImageViewPage, AppFixture.Timeout));
+                app.Phone.Back();
+                SeeTitle("Imran Qureshi");
                 app.Store.AddChatMessage(new Server.ChatMessage { StudentId = 1, TeacherId = 10, SentBy = 10, RoleId = 2, MessageType = 1, Message = "Pushed one" });
                 app.Phone.Push(new Dictionary<string, string> { ["title"] = "Imran", ["body"] = "Pushed one", ["ReferenceID"] = "10", ["NotificationType"] = "1", ["SubReferenceID"] = app.Store.Messages.Last().MessageID.ToString() });
                 app.See("Pushed one");

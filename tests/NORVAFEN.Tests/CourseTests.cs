@@ -24,6 +24,9 @@ namespace NORVAFEN.Tests
         public void MyCoursesListsTheEnrolledCoursesAndALessonOpensWithTheStoredKey()
         {
             app.SignInHome("ayesha@example.com", "Student@123");
+            Assert.True(string.IsNullOrEmpty(OnMain(() => Util.User.Key)));
+            // The institute's key, which no server here issues, stored on the device as EnterKeyPopup stores it.
+            OnMain(() => { var login = Util.GetLogin(); login.Key = "institute-key"; Util.SetLogin(login); return 0; });
             app.Phone.Tap("My Courses");
             app.See("Strategic Business Leader (SBL)");
             Assert.DoesNotContain("Management Accounting", app.Phone.Render());

@@ -1,4 +1,3 @@
-using System.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -20,7 +19,7 @@ namespace NORVAFEN.Tests
             Assert.Contains("Title: All Courses", screen);
             Assert.Contains("Strategic Professional", screen);
             Assert.Contains("Business and Technology (BT)", screen);
-            Assert.DoesNotContain("ICAEW", screen.Split('\n').Where(l => l.Contains("Label: ICAEW")));
+            Assert.DoesNotContain(screen.Split('\n'), l => l.Trim().EndsWith("Label: ICAEW"));
         }
 
         [Fact]

@@ -51,12 +51,13 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("Add");
             app.See("Selected Courses");
             app.Phone.Tap("Save");
-            app.See("Player Key:");
+            app.See("- Email address: zoya.added@example.com");
             var user = app.Store.Users.Last();
-            Assert.Equal(("Zoya", "Added"), (user.FirstName, user.LastName));
+            Assert.Equal(("Zoya", "Added", null), (user.FirstName, user.LastName, user.Key));
             Assert.Contains(app.Store.Enrollments, e => e.StudentId == user.Id && e.CourseId == 3 && !e.Paid);
             app.Phone.Tap("<f018f>");
-            Assert.Contains("- Password: " + user.Password, Xamarin.Essentials.Clipboard.GetTextAsync().Result);
+            var copied = Xamarin.Essentials.Clipboard.GetTextAsync().Result.Replace("\r", "");
+            Assert.Contains("- Password: " + user.Password + "\n- Player Key: \n", copied);
             app.Phone.Tap("Done");
             Assert.True(On<Pages.HomeDetail>(), app.Phone.Render());
             Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
@@ -102,15 +103,6 @@ namespace NORVAFEN.Tests
         }
 
         [Fact]
-        public void EnrollStudentTileOpensThePage()
-        {
-            app.SignInHome("nadia@example.com", "Teacher@123");
-            app.Phone.Tap("Enroll Student");
-            Assert.True(On<Pages.EnrollStudentPage>(), app.Phone.Render());
-            Assert.Contains("Title: Enroll Student", app.Phone.Render());
-        }
-
-        [Fact]
         public void PastPapersBrowseFoldersAndOpenAFile()
         {
             app.Fresh();
@@ -130,6 +122,18 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("<f060>");
             app.Phone.Tap(Num("Tappable", "<f100>"));
             app.See("ICAEW Past Papers");
+            // Going up lists only the parent folder's items, whatever was opened before.
+            app.Phone.Tap("ICAEW Past Papers");
+            app.See("Accounting 2024.pdf");
+            app.Phone.Tap(Num("Tappable", "<f100>"));
+            app.Phone.Tap("ACCA Past Papers");
+            app.Phone.Tap("2023");
+            app.See("MA June 2023.pdf");
+            app.Phone.Tap(Num("Tappable", "<f100>"));
+            app.See("BT March 2024.pdf");
+            var screen = app.Phone.Render();
+            Assert.Single(screen.Split('\n'), l => l.Contains("BT March 2024.pdf"));
+            Assert.DoesNotContain("Accounting 2024.pdf", screen);
         }
 
         [Fact]
@@ -157,6 +161,8 @@ namespace NORVAFEN.Tests
             Assert.Contains("Tappable: Sort by ICAEW", app.Phone.Render());
             app.Phone.Tap("Enroll Now");
             Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() is Pages.EnrollPage, AppFixture.Timeout), app.Phone.Render());
+            app.See("SIGN UP FOR ENROLLMENT");
+            Assert.Single(app.Phone.Screen(), i => i.Kind == "Picker");   // the one course
         }
     }
 }

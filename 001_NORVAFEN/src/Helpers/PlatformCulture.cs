@@ -3,7 +3,7 @@ using System;
 namespace NORVAFEN.Helpers
 {
     /// <summary>
-    /// A platform locale name ("en_US", "ar") split into its language and locale parts.
+    /// A platform locale name ("en_US", "ar"): its language part.
     /// </summary>
     public class PlatformCulture
     {
@@ -13,27 +13,11 @@ namespace NORVAFEN.Helpers
             {
                 throw new ArgumentException("Expected culture identifier", nameof(platformCultureString));
             }
-            PlatformString = platformCultureString.Replace("_", "-");
-            var dashIndex = PlatformString.IndexOf("-", StringComparison.Ordinal);
-            if (dashIndex > 0)
-            {
-                LanguageCode = PlatformString.Substring(0, dashIndex);
-                LocaleCode = PlatformString.Substring(dashIndex + 1);
-            }
-            else
-            {
-                LanguageCode = PlatformString;
-                LocaleCode = "";
-            }
+            var platformString = platformCultureString.Replace("_", "-");
+            var dashIndex = platformString.IndexOf("-", StringComparison.Ordinal);
+            LanguageCode = dashIndex > 0 ? platformString.Substring(0, dashIndex) : platformString;
         }
 
-        string PlatformString { get; }
         public string LanguageCode { get; private set; }
-        public string LocaleCode { get; private set; }
-
-        public override string ToString()
-        {
-            return PlatformString;
-        }
     }
 }

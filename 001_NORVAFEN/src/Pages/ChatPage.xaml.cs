@@ -22,6 +22,12 @@ namespace NORVAFEN.Pages
             BindingContext = ViewModel;
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ViewModel.OnAppearing();
+        }
+
         protected override void OnDisappearing()
         {
             base.OnDisappearing();

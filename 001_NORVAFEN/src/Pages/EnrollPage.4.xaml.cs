@@ -21,7 +21,7 @@ namespace NORVAFEN.Pages
                 {
                     FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
                     TextColor = (Color)FindStaticResource("Gradient2"),
-                    FontFamily = (string)FindStaticResource("SUB")
+                    FontFamily = (OnPlatform<string>)FindStaticResource("SUB")
                 };
                 nameLabel.SetBinding(Label.TextProperty, "Name");
                 layout.Children.Add(nameLabel);
@@ -29,17 +29,10 @@ namespace NORVAFEN.Pages
                 var monthLabel = new Label
                 {
                     TextColor = (Color)FindStaticResource("Gradient2"),
-                    FontFamily = (string)FindStaticResource("SUI")
+                    FontFamily = (OnPlatform<string>)FindStaticResource("SUI")
                 };
                 monthLabel.SetBinding(Label.TextProperty, "Month");
                 layout.Children.Add(monthLabel);
-
-                var amountLabel = new Label
-                {
-                    TextColor = (Color)FindStaticResource("Gradient1")
-                };
-                amountLabel.SetBinding(Label.TextProperty, "Amount", stringFormat: "{0:N2}");
-                layout.Children.Add(amountLabel);
 
                 var separator = new BoxView
                 {
@@ -58,9 +51,6 @@ namespace NORVAFEN.Pages
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
-            // App.xaml keeps its fonts as OnPlatform<string>: give the platform's value.
-            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value) && value is OnPlatform<string> onPlatform)
-                return (string)onPlatform;
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             throw new KeyNotFoundException($"StaticResource not found for key {key}");

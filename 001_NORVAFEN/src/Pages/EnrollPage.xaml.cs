@@ -13,8 +13,8 @@ namespace NORVAFEN.Pages
         public EnrollVM ViewModel { get; set; }
 
         public EnrollPage(IO.Swagger.Model.EnCourse course)
+            : this(new IO.Swagger.Model.EnCategory { Name = course.Title, Courses = new System.Collections.Generic.List<IO.Swagger.Model.EnCourse> { course } })
         {
-            InitializeComponent();
         }
 
         public EnrollPage(IO.Swagger.Model.EnCategory category)

@@ -52,6 +52,7 @@ namespace NORVAFEN.Pages
                     isFullScreen = true;
                     FullScreenVideoView.IsVisible = true;
                     grid.VerticalOptions = LayoutOptions.FillAndExpand;
+                    grid.BindingContext = grid.BindingContext;
                     FullScreenVideoView.Content = grid;
                     FullScreenVideoView.InputTransparent = false;
                     NavigationPage.SetHasNavigationBar(this, false);

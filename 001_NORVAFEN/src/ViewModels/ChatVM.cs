@@ -692,7 +692,15 @@ namespace NORVAFEN.ViewModels
         }
 
         /// <summary>
-        /// Pairs with NotificationHelper.HandleChatPageAppearing in the constructor.
+        /// Marks the chat open again whenever its page reappears (after a page shown over it).
+        /// </summary>
+        public void OnAppearing()
+        {
+            NotificationHelper.HandleChatPageAppearing(ChatUser);
+        }
+
+        /// <summary>
+        /// Pairs with NotificationHelper.HandleChatPageAppearing in the constructor and OnAppearing.
         /// </summary>
         public void OnDisAppearing()
         {

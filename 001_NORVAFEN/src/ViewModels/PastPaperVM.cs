@@ -116,6 +116,7 @@ namespace NORVAFEN.ViewModels
             BackCommand = new Command(() =>
             {
                 UID--;
+                AllSubFolders.RemoveAll(x => x.UID > UID);
                 OnPropertychnaged("IsMainFolder");
                 if (UID != 0)
                 {

@@ -19,7 +19,7 @@ namespace NORVAFEN.ViewModels
     public class ProfileVM : BaseViewModel
     {
         Page Page { get => Application.Current.MainPage; }
-        INavigation Navigation { get => Page.Navigation; }
+        INavigation Navigation { get => Pages.Home.Navigation; }
         ImageSource source;
         DefaultApi api;
         EnUser user;

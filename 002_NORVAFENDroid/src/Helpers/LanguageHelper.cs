@@ -11,7 +11,7 @@ namespace NORVAFEN.Droid.Helpers
 {
     /// <summary>
     /// Turns the Android default locale into a .NET CultureInfo and applies it to the current
-    /// thread.
+    /// thread and as the default of threads that set none.
     /// </summary>
     [Preserve(AllMembers = true)]
     public class LanguageHelper : ILocalize

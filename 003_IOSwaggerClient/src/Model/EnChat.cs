@@ -48,17 +48,11 @@ namespace IO.Swagger.Model
         [DataMember(Name = "IsOnline", EmitDefaultValue = false)]
         public bool? IsOnline { get; set; }
 
-        private string name;
-
         /// <summary>
-        /// Name of the chat partner; when not given, the teacher's name, else the student's.
+        /// Name of the chat partner
         /// </summary>
         [DataMember(Name = "Name", EmitDefaultValue = false)]
-        public string Name
-        {
-            get { return name ?? TeacherName ?? StudentName ?? string.Empty; }
-            set { name = value; }
-        }
+        public string Name { get; set; }
 
         [JsonIgnore]
         public string PhotoUrl
