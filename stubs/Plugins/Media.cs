@@ -48,7 +48,6 @@ namespace Plugin.Media.Abstractions
 
     public enum PhotoSize
     {
-        Full,
         Custom
     }
 

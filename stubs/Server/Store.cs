@@ -22,7 +22,7 @@ namespace Server
         public string Title, Description, Photo; public List<Video> Videos = new(); public List<Attachment> Attachments = new();
     }
     public class Lesson { public int Id, CourseId; public string Title, ShortDescription; public List<Attachment> Attachments = new(); public List<Video> Videos = new(); }
-    public class Enrollment { public int StudentId, CourseId; public bool Paid; public DateTime? Expiry; public int? AssignedBy, CouponId; public double? Amount; public string Receipt, Code; }
+    public class Enrollment { public int StudentId, CourseId; public bool Paid; public DateTime? Expiry; public int? AssignedBy, CouponId; public string Receipt; }
     public class Comment { public int? Id, LessonId, StdId; public string Content; public DateTime? TimeStamp; }
     public class ForumCategory { public int Id; public string Name; }
     public class Forum { public long? Id; public int? CategoryId, UserId; public string Title, Content; public DateTime? TimeStamp; }
@@ -38,7 +38,7 @@ namespace Server
     public class Contact { public string ContactNo, Email, Message, Name; }
     public class Attendance { public int? UserId; public DateTime Date; }
     public class CourseRequest { public int? CourseId; }
-    public class EnrollRequest { public int? StudentId, CourseId, SubCategoryId, CouponId; public double? Discount, Amount; public string Code, Reference; public List<CourseRequest> Courses; }
+    public class EnrollRequest { public int? StudentId, CourseId, CouponId; public string Reference; public List<CourseRequest> Courses; }
     public class StudentCourse { public int? CourseId; public DateTime? Expiry; }
     public class NewStudent { public string FirstName, LastName, Email, ContactNo; public List<StudentCourse> Courses; }
 
@@ -233,7 +233,7 @@ namespace Server
             var e = EnrollmentOf(studentId, c.Id);
             if (e?.Paid == true && !(e.Expiry < DateTime.Now)) return "Already enrolled in " + c.Title;
             if (e == null) Enrollments.Add(e = new Enrollment { StudentId = studentId.Value, CourseId = c.Id });
-            e.Receipt = receipt ?? e.Receipt; e.Code = r?.Code ?? e.Code; e.CouponId = r?.CouponId ?? e.CouponId; e.Amount = r?.Amount ?? e.Amount;
+            e.Receipt = receipt ?? e.Receipt; e.CouponId = r?.CouponId ?? e.CouponId;
             return null;
         }
 

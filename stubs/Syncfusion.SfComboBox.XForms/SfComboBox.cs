@@ -6,13 +6,11 @@ namespace Syncfusion.XForms.ComboBox
 {
     public enum SuggestionMode
     {
-        StartsWith,
         Contains
     }
 
     public enum MultiSelectMode
     {
-        None,
         Delimiter
     }
 

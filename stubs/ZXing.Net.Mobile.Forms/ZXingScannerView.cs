@@ -12,25 +12,16 @@ namespace ZXing.Net.Mobile.Forms
         public static readonly BindableProperty IsScanningProperty =
             BindableProperty.Create(nameof(IsScanning), typeof(bool), typeof(ZXingScannerView), false);
 
-        public static readonly BindableProperty IsAnalyzingProperty =
-            BindableProperty.Create(nameof(IsAnalyzing), typeof(bool), typeof(ZXingScannerView), true);
-
         public bool IsScanning
         {
             get => (bool)GetValue(IsScanningProperty);
             set => SetValue(IsScanningProperty, value);
         }
 
-        public bool IsAnalyzing
-        {
-            get => (bool)GetValue(IsAnalyzingProperty);
-            set => SetValue(IsAnalyzingProperty, value);
-        }
-
-        // A code seen by the camera: reported only while the view scans and analyzes.
+        // A code seen by the camera: reported only while the view scans.
         public void RaiseScanResult(Result result)
         {
-            if (IsScanning && IsAnalyzing)
+            if (IsScanning)
                 OnScanResult?.Invoke(result);
         }
     }

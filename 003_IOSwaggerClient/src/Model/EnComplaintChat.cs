@@ -12,12 +12,6 @@ namespace IO.Swagger.Model
     [DataContract]
     public partial class EnComplaintChat
     {
-        [DataMember(Name = "Id", EmitDefaultValue = false)]
-        public int? Id { get; set; }
-
-        [DataMember(Name = "ComplaintId", EmitDefaultValue = false)]
-        public int? ComplaintId { get; set; }
-
         [DataMember(Name = "IsUserreply", EmitDefaultValue = false)]
         public bool? IsUserreply { get; set; }
 

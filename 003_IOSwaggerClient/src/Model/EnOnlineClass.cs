@@ -12,9 +12,6 @@ namespace IO.Swagger.Model
     [DataContract]
     public partial class EnOnlineClass
     {
-        [DataMember(Name = "CourseId", EmitDefaultValue = false)]
-        public int? CourseId { get; set; }
-
         [DataMember(Name = "Time", EmitDefaultValue = false)]
         public string Time { get; set; }
 

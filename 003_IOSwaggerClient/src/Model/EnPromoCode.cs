@@ -15,9 +15,6 @@ namespace IO.Swagger.Model
         [DataMember(Name = "Id", EmitDefaultValue = false)]
         public int? Id { get; set; }
 
-        [DataMember(Name = "Code", EmitDefaultValue = false)]
-        public string Code { get; set; }
-
         [DataMember(Name = "IsPercent", EmitDefaultValue = false)]
         public bool? IsPercent { get; set; }
 

@@ -14,8 +14,5 @@ namespace IO.Swagger.Model
     {
         [DataMember(Name = "Data", EmitDefaultValue = false)]
         public List<EnVideoUrl> Data { get; set; }
-
-        [DataMember(Name = "Message", EmitDefaultValue = false)]
-        public string Message { get; set; }
     }
 }
