@@ -52,6 +52,7 @@ namespace NORVAFEN.Pages
                     isFullScreen = true;
                     FullScreenVideoView.IsVisible = true;
                     grid.VerticalOptions = LayoutOptions.FillAndExpand;
+                    // Set, not inherited: the moved player keeps its own video.
                     grid.BindingContext = grid.BindingContext;
                     FullScreenVideoView.Content = grid;
                     FullScreenVideoView.InputTransparent = false;

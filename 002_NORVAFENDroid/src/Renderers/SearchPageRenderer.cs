@@ -16,8 +16,6 @@ namespace NORVAFEN.Droid.Renderers
     /// </summary>
     public class SearchPageRenderer : PageRenderer
     {
-        SearchView searchView;
-
         public SearchPageRenderer(Context context) : base(context)
         {
 
@@ -31,7 +29,7 @@ namespace NORVAFEN.Droid.Renderers
 
             if (e.NewElement is ISearchPage searchPage)
             {
-                searchView = new SearchView(Context);
+                var searchView = new SearchView(Context);
                 searchView.QueryTextChange += (sender, args) => searchPage.OnSearchBarTextChanged(args.NewText);
                 e.NewElement.Appearing += (sender, args) => Toolbar?.AddView(searchView);
                 e.NewElement.Disappearing += (sender, args) => Toolbar?.RemoveView(searchView);
