@@ -57,6 +57,8 @@ namespace NORVAFEN.Tests
             app.Store.AddChatMessage(new Server.ChatMessage { StudentId = 1, TeacherId = 10, SentBy = 1, RoleId = 3, MessageType = 1, Message = "Student asks again" });
             app.Phone.Push(new Dictionary<string, string> { ["title"] = "Ayesha", ["body"] = "Student asks again", ["ReferenceID"] = "1", ["NotificationType"] = "1", ["SubReferenceID"] = app.Store.Messages.Last().MessageID.ToString() });
             app.See("Ayesha Khan Student asks again");
+            app.Phone.Type("Search", "zzz");
+            Assert.DoesNotContain("Ayesha Khan", app.Phone.Render());
             app.Store.Messages.RemoveRange(before, app.Store.Messages.Count - before);
             app.Phone.Tap("<f067>");
             SeeTitle("Students");

@@ -130,8 +130,7 @@ namespace NORVAFEN.Pages
                              IsOnline = true
                          };
                          Chats[itemIndex] = enChat;
-                             listView.ItemsSource = null;
-                             listView.ItemsSource = Chats;
+                         ChatList = new ObservableCollection<EnChat>(Chats);
                      }
                  });
              });
