@@ -40,10 +40,14 @@ namespace Launcher
 
         public void Start()
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => { lock (alerts) alerts.Add(args); });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => { lock (alerts) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => { if (OfRunningApp(page)) lock (alerts) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => { if (OfRunningApp(page)) lock (alerts) alerts.Add(args); });
             Launch();
         }
+
+        // As Android's platform does, only a page of the running app shows an alert: not a page of the app
+        // before a restart (a task of it may still run), nor a page already removed.
+        static bool OfRunningApp(Element e) => e.Parent == null ? e == Application.Current : OfRunningApp(e.Parent);
 
         // The app is killed and started again in the same process.
         public void Restart()
