@@ -40,14 +40,17 @@ namespace Launcher
 
         public void Start()
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => { if (OfRunningApp(page)) lock (alerts) alerts.Add(args); });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => { if (OfRunningApp(page)) lock (alerts) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", (page, args) => { if (OfRunningApp(page) && OnMainThread()) lock (alerts) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", (page, args) => { if (OfRunningApp(page) && OnMainThread()) lock (alerts) alerts.Add(args); });
             Launch();
         }
 
         // As Android's platform does, only a page of the running app shows an alert: not a page of the app
         // before a restart (a task of it may still run), nor a page already removed.
         static bool OfRunningApp(Element e) => e.Parent == null ? e == Application.Current : OfRunningApp(e.Parent);
+
+        // As on Android, a dialog is made on the main thread only: elsewhere it throws and is not shown.
+        static bool OnMainThread() => !Device.IsInvokeRequired ? true : throw new InvalidOperationException("Can't create handler inside thread that has not called Looper.prepare()");
 
         // The app is killed and started again in the same process.
         public void Restart()

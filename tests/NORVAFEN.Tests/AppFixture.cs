@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Launcher;
@@ -88,6 +89,24 @@ namespace NORVAFEN.Tests
         {
             Android.OS.Looper.MainLooper.Send(() => Application.Current.MainPage.Navigation.PushAsync(page()));
             Phone.WaitIdle();
+        }
+
+        // The server can't be reached while the action runs (the client reads its address at each call).
+        public void Offline(Action action)
+        {
+            var url = Environment.GetEnvironmentVariable("NORVAFEN_API_URL");
+            Environment.SetEnvironmentVariable("NORVAFEN_API_URL", "http://127.0.0.1:1");
+            try { action(); }
+            finally { Environment.SetEnvironmentVariable("NORVAFEN_API_URL", url); }
+        }
+
+        // A request that failed shows one error alert, from the main thread, and the loader is gone.
+        public void OneErrorAlert()
+        {
+            Assert.True(Phone.WaitFor(() => Phone.Screen().Any(i => i.Kind == "Title" && i.Text == "Exception"), Timeout), Phone.Render());
+            Phone.Answer("Ok");
+            Phone.WaitIdle();
+            Assert.DoesNotContain(Phone.Screen(), i => i.Kind == "Alert button" || i.Text == "AppLoader");
         }
 
         // Waits for a text on the screen, failing with the screen shown.
