@@ -186,6 +186,9 @@ namespace Android.Graphics
             }
         }
 
+        /// <summary>Frees the pixels; a second call does nothing.</summary>
+        public void Recycle() => bitmap.Dispose();
+
         public sealed class CompressFormat
         {
             CompressFormat(SKEncodedImageFormat format) { Format = format; }
@@ -472,6 +475,13 @@ namespace Android.Media
             Console.WriteLine("PLAY " + source);
             Task.Delay(Math.Max(0, Duration)).ContinueWith(_ => Looper.MainLooper.Post(() => Completion?.Invoke(this, EventArgs.Empty)));
         }
+
+        /// <summary>The player stops: it raises no more events.</summary>
+        public void Release()
+        {
+            Prepared = null;
+            Completion = null;
+        }
     }
 
     public class MediaMetadataRetriever
@@ -484,6 +494,10 @@ namespace Android.Media
         {
             var duration = WaveFile.DurationMs(source);
             return keyCode == MetadataKey.Duration && duration >= 0 ? duration.ToString() : null;
+        }
+
+        public void Release()
+        {
         }
     }
 

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Android.Media;
 using Android.Views;
 using NORVAFEN.Droid;
+using NORVAFEN.Droid.Services;
 using NORVAFEN.Interfaces;
 using Server;
 using Xamarin.Forms;
@@ -122,6 +125,52 @@ namespace NORVAFEN.Tests
             audio.OnFinishedPlaying = () => finished = true;
             Android.OS.Looper.MainLooper.Send(() => audio.Play(file));
             Assert.True(app.Phone.WaitFor(() => finished, TimeSpan.FromSeconds(seconds + 10)));
+
+            // A second note played while the first plays stops the first: only one finishes.
+            var finishes = 0;
+            audio.OnFinishedPlaying = () => finishes++;
+            Android.OS.Looper.MainLooper.Send(() => audio.Play(file));
+            Android.OS.Looper.MainLooper.Send(() => audio.Play(file));
+            Assert.True(app.Phone.WaitFor(() => finishes > 0, TimeSpan.FromSeconds(seconds + 10)));
+            Assert.False(app.Phone.WaitFor(() => finishes > 1, TimeSpan.FromSeconds(2)));
+        }
+
+        [Fact]
+        public void ImageResizerFreesThePhotosBitmaps()
+        {
+            byte[] photo;
+            using (var bitmap = new SkiaSharp.SKBitmap(3000, 2000))
+            {
+                bitmap.Erase(SkiaSharp.SKColors.SkyBlue);
+                photo = bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Jpeg, 90).ToArray();
+            }
+            var resizer = Get<IResizeImage>();
+            long Resident()
+            {
+                using (var process = Process.GetCurrentProcess())
+                    return process.WorkingSet64;
+            }
+            Assert.NotEmpty(resizer.ResizeImage(photo, 500, 500));
+            var before = Resident();
+            for (int i = 0; i < 10; i++)
+                resizer.ResizeImage(photo, 500, 500);
+            // Ten photos of 24 MB each stay in memory when their bitmaps are not freed.
+            Assert.True(Resident() - before < 3 * 3000 * 2000 * 4, (Resident() - before) / 1048576 + " MB more");
+        }
+
+        [Fact]
+        public void PushWithoutReferenceDataStillShowsItsNotification()
+        {
+            app.Phone.Push(new Dictionary<string, string> { ["title"] = "Institute", ["body"] = "Classes resume on Monday" });
+            Assert.Contains(Android.App.NotificationManager.Posted, n => n.Text == "Classes resume on Monday");
+        }
+
+        [Fact]
+        public void DownloaderServiceRestartedWithoutItsIntentQueuesNothing()
+        {
+            // After the process is killed, Android restarts the sticky service with a null intent.
+            var result = Android.OS.Looper.MainLooper.Send(() => new DownloaderService().OnStartCommand(null, 0, 1));
+            Assert.Equal(Android.App.StartCommandResult.NotSticky, result);
         }
     }
 }

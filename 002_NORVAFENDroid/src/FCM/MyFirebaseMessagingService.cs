@@ -35,9 +35,9 @@ namespace NORVAFEN.Droid.FCM
             Log.Debug(TAG, "Notification Message Body: " + messageBody);
 
 
-            var refereceId = message.Data["ReferenceID"];
-            var notificationType = message.Data["NotificationType"];
-            var subRefereceId = message.Data["SubReferenceID"];
+            message.Data.TryGetValue("ReferenceID", out var refereceId);
+            message.Data.TryGetValue("NotificationType", out var notificationType);
+            message.Data.TryGetValue("SubReferenceID", out var subRefereceId);
 
             if (!string.IsNullOrEmpty(refereceId) && !string.IsNullOrEmpty(notificationType) && !string.IsNullOrEmpty(subRefereceId))
             {

@@ -16,17 +16,21 @@ namespace NORVAFEN.Droid.Helpers
         public Action OnFinishedPlaying { get; set; }
 
         /// <summary>
-        /// Returns the length in seconds, so 90500 ms gives 90.5. The created player replaces the
-        /// one held by Play.
+        /// Returns the length in seconds, so 90500 ms gives 90.5. The created player is released
+        /// and leaves the one held by Play alone.
         /// </summary>
         public double GetDuration(string fileName)
         {
-            mediaPlayer = MediaPlayer.Create(CrossCurrentActivity.Current.AppContext, Android.Net.Uri.Parse(fileName));
-            return (mediaPlayer.Duration) / 1000.0;
+            var player = MediaPlayer.Create(CrossCurrentActivity.Current.AppContext, Android.Net.Uri.Parse(fileName));
+            var duration = (player.Duration) / 1000.0;
+            player.Release();
+            return duration;
         }
 
         public void Play(string url)
         {
+            // The player of an earlier clip stops and frees its resources.
+            mediaPlayer?.Release();
             mediaPlayer = new MediaPlayer();
             mediaPlayer.SetDataSource(url);
             mediaPlayer.SetAudioStreamType(global::Android.Media.Stream.Music);
@@ -43,6 +47,7 @@ namespace NORVAFEN.Droid.Helpers
             MediaMetadataRetriever mmr = new MediaMetadataRetriever();
             mmr.SetDataSource(url, new System.Collections.Generic.Dictionary<string, string>());
             var time = mmr.ExtractMetadata(MetadataKey.Duration);
+            mmr.Release();
             // Integer division yields whole seconds, so "90500" gives 90. A null duration string
             // converts to 0.
             var milliseconds = Convert.ToInt32(time) / 1000;

@@ -23,6 +23,10 @@ namespace NORVAFEN.Droid.Helpers
             using (MemoryStream ms = new MemoryStream())
             {
                 resizedImage.Compress(Bitmap.CompressFormat.Jpeg, 100, ms);
+                // Frees the native pixels now. Recycling a bitmap twice does nothing, as when the
+                // scaled bitmap is the original itself.
+                originalImage.Recycle();
+                resizedImage.Recycle();
                 return ms.ToArray();
             }
         }

@@ -22,6 +22,8 @@ namespace NORVAFEN.Droid.Renderers
 
             if (e.NewElement is CustomListView)
             {
+                // A renderer given a new element keeps one handler, not one per element.
+                Control.Scroll -= Control_Scroll;
                 Control.Scroll += Control_Scroll;
             }
         }

@@ -14,7 +14,7 @@ namespace NORVAFEN.Droid.Renderers
     /// Paints a gradient over the whole button area before the base call draws the text, so the
     /// text stays on top.
     /// </summary>
-    public class GradientButtonRenderer : VisualElementRenderer<Button>
+    public class GradientButtonRenderer : ButtonRenderer
     {
         private Xamarin.Forms.Color[] Colors { get; set; }
 

@@ -40,8 +40,8 @@ namespace NORVAFEN.Droid.Services
         public string GetStorageFolderPath() => System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
         /// <summary>
-        /// Asks DownloadManager for pending or running downloads and compares the URI of the first
-        /// row returned with this URL.
+        /// Asks DownloadManager for pending or running downloads and compares the URI of each row
+        /// returned with this URL.
         /// </summary>
         private bool isAlreadyinQueue(string url)
         {
@@ -58,7 +58,7 @@ namespace NORVAFEN.Droid.Services
                 query.SetFilterByStatus(DownloadStatus.Pending | DownloadStatus.Running);
                 c = downloadManager.InvokeQuery(query);
 
-                if (c.MoveToNext())
+                while (c.MoveToNext())
                 {
                     if (!isDownloading)
                     {
@@ -77,10 +77,10 @@ namespace NORVAFEN.Droid.Services
         {
 
             // The caller must put the full file URL in the "url" extra. Its last path segment
-            // becomes the saved file name.
-            var pathurl = intent.GetStringExtra("url");
+            // becomes the saved file name. A sticky restart passes a null intent: nothing to download.
+            var pathurl = intent?.GetStringExtra("url");
 
-            if (isAlreadyinQueue(pathurl))
+            if (intent == null || isAlreadyinQueue(pathurl))
             {
                 return StartCommandResult.NotSticky;
             }

@@ -43,7 +43,7 @@ namespace NORVAFEN.Droid.Services
                 }
                 catch (PackageManager.NameNotFoundException ex) { }
 
-                var perms = packageInfo.RequestedPermissions;
+                var perms = packageInfo?.RequestedPermissions;
                 if (perms != null)
                 {
 
