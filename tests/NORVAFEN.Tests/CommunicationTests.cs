@@ -72,6 +72,26 @@ namespace NORVAFEN.Tests
         }
 
         [Fact]
+        public void InboxAndComplaintsTellOnceThatTheServerCantBeReached()
+        {
+            app.SignInHome("ayesha@example.com", "Student@123");
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Chat");
+                app.OneErrorAlert();
+            });
+            SeeTitle("Chat");
+            app.Phone.Back();
+            SeeTitle("Home");
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Complaints");
+                app.OneErrorAlert();
+            });
+            SeeTitle("Complaints");
+        }
+
+        [Fact]
         public void ChatSendsTextPictureAndVoiceButNotAnEmptyText()
         {
             int before = app.Store.Messages.Count;

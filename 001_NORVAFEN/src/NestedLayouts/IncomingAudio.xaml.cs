@@ -63,6 +63,7 @@ namespace NORVAFEN.NestedLayouts
 
         private async void AudioFinished(object sender, MediaItemEventArgs e)
         {
+            AudioPlayer.MediaItemFinished -= AudioFinished;
             PlayView.IsVisible = true;
             PauseView.IsVisible = false;
             ispaused = false;

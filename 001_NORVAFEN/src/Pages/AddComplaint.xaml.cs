@@ -172,6 +172,7 @@ namespace NORVAFEN.Pages
             }
             catch (Exception ex)
             {
+                await DisplayAlert("Exception", "Some Error occured", "Ok");
             }
         }
 
@@ -179,10 +180,11 @@ namespace NORVAFEN.Pages
         {
             await Task.Run(async () =>
             {
-                this.Source = ImageSource.FromFile(file.Path);
+                Device.BeginInvokeOnMainThread(() => this.Source = ImageSource.FromFile(file.Path));
                 System.IO.Stream stream = file.GetStreamWithImageRotatedForExternalStorage();
                 file.Dispose();
                 byte[] bytes;
+                using (stream)
                 using (MemoryStream ms = new MemoryStream())
                 {
                     stream.CopyTo(ms);
@@ -209,8 +211,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) =>
             {
@@ -226,7 +231,7 @@ namespace NORVAFEN.Pages
                     {
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await DisplayAlert("Error", "Some error occured", "Ok");
                     }

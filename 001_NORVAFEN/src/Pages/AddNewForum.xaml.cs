@@ -67,8 +67,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -95,7 +98,7 @@ namespace NORVAFEN.Pages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
@@ -116,8 +119,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -133,7 +139,7 @@ namespace NORVAFEN.Pages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

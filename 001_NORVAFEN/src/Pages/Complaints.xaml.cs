@@ -63,8 +63,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_re =>
             {
@@ -75,7 +78,7 @@ namespace NORVAFEN.Pages
                         DataList = result.Data.OrderByDescending(x => x.Id).ToList();
                     else if (result != null && !string.IsNullOrEmpty(result.Message))
                         await DisplayAlert("Error", result.Message, "Ok");
-                    else
+                    else if (result != null)
                         await DisplayAlert("Error", "Some error occured", "Ok");
                 });
             });

@@ -44,8 +44,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception e)
                 {
-                    await NORVAFEN.Helpers.LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await NORVAFEN.Helpers.LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_) =>
             {
@@ -65,7 +68,7 @@ namespace NORVAFEN.Pages
                         await NORVAFEN.Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await NORVAFEN.Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
@@ -73,9 +76,10 @@ namespace NORVAFEN.Pages
                 });
             });
         }
+        static readonly Random random = new Random();
         private string GetRandomColor()
         {
-            var rand = new Random();
+            var rand = random;
 
             var color = Color.FromRgb(rand.Next(256), rand.Next(256), rand.Next(256));
             return color.ToHex();

@@ -101,7 +101,7 @@ namespace NORVAFEN.Pages
              {
                  Device.BeginInvokeOnMainThread(() =>
                  {
-                     if (result != null && result.Data != null)
+                     if (result != null && result.Data != null && result.Data.Count > 0)
                      {
                          
                          var msg = result.Data.FirstOrDefault();
@@ -125,7 +125,8 @@ namespace NORVAFEN.Pages
                              TeacherName = !Util.IsStudent ? Util.User.Name : msg.FromName,
                              Name = chat.Name,
                              TimeStamp = msg.TimeStamp,
-                             TeacherPhoto = msg.TeacherPhoto,
+                             TeacherPhoto = chat.TeacherPhoto,
+                             StudentPhoto = chat.StudentPhoto,
                              UnreadCount = ++chat.UnreadCount,
                              IsOnline = true
                          };
@@ -172,7 +173,11 @@ namespace NORVAFEN.Pages
                 catch (Exception ex)
                 {
                     _ = ex;
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) =>
             {
@@ -189,7 +194,7 @@ namespace NORVAFEN.Pages
                         await DisplayAlert("Error", result.Message, "Ok");
                         await LoaderHelper.HideLoader();
                     }
-                    else
+                    else if (result != null)
                     {
                         await DisplayAlert("Error", "Some error occured", "Ok");
                         await LoaderHelper.HideLoader();

@@ -31,7 +31,7 @@ namespace NORVAFEN.Pages
             BindingContext = this;
         }
 
-        public async void scanView_OnScanResult(Result result)
+        public void scanView_OnScanResult(Result result)
         {
 
             if (!string.IsNullOrEmpty(result.Text))
@@ -41,7 +41,11 @@ namespace NORVAFEN.Pages
             }
             else
             {
-                await DisplayAlert("Info", "Empty result", "Ok");
+                // The scanner reports from its own thread; an alert is made on the main thread.
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert("Info", "Empty result", "Ok");
+                });
             }
         }
 
@@ -59,8 +63,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
 
 
@@ -77,7 +84,7 @@ namespace NORVAFEN.Pages
                 {
                     await DisplayAlert("Error", result.Message, "Ok");
                 }
-                else
+                else if (result != null)
                 {
                     await DisplayAlert("Error", "Some error occured", "Ok");
                 }

@@ -61,8 +61,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -79,7 +82,7 @@ namespace NORVAFEN.Pages
                     {
                         await this.DisplayAlert("Error", responseInfo.Message, "Ok");
                     }
-                    else
+                    else if (responseInfo != null)
                     {
                         await this.DisplayAlert("Error", "Some error occured", "Ok");
                     }

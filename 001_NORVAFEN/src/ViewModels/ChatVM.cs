@@ -42,6 +42,7 @@ namespace NORVAFEN.ViewModels
         EnChatMessage _message;
         string _base64;
         bool isAudioSending;
+        bool isPermissionAsked;
         public ObservableCollection<EnChatMessage> Messages { get; set; }
 
         private EnLogin ChatUser { get; set; }
@@ -199,7 +200,7 @@ namespace NORVAFEN.ViewModels
             // "PermissionGranted" for the microphone starts recording, completing a Record call
             // that first had to ask for permission.
             MessagingCenter.Subscribe<string>(this, "StopRecording", async (a) => await StopRecording());
-            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", async (a, b) => { if (b == Permissions.Microphone) { await StartRecordAudio(); } });
+            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", (a, b) => { if (b == Permissions.Microphone && isPermissionAsked) { isPermissionAsked = false; Record(null); } });
             MessagingCenter.Subscribe<string, int>(this, "UpdateChat", (sender, messageID) =>
              {
                  UpdateMessages(messageID);
@@ -256,9 +257,11 @@ namespace NORVAFEN.ViewModels
                 }
                 catch (Exception e)
                 {
-                    await LoaderHelper.HideLoader();
-                    DisplayAlert("Exception", "Some Error occured", "Ok");
-                    
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) =>
             {
@@ -271,8 +274,9 @@ namespace NORVAFEN.ViewModels
                             var item = result.Data.FirstOrDefault();
 
                             // A message already in the list is ignored, so repeated notifications
-                            // for one id add it once.
-                            if (Messages.Any(x => x.MessageID == item.MessageID))
+                            // for one id add it once. Before the list has loaded (or after its
+                            // loading failed) there is no list to add to.
+                            if (Messages == null || Messages.Any(x => x.MessageID == item.MessageID))
                             {
                                 return;
                             }
@@ -318,8 +322,11 @@ namespace NORVAFEN.ViewModels
                 }
                 catch (Exception)
                 {
-                    await LoaderHelper.HideLoader();
-                    DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
         }).ContinueWith((_re) =>
             {
@@ -357,7 +364,7 @@ namespace NORVAFEN.ViewModels
                         await LoaderHelper.HideLoader();
                         DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else 
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
 
@@ -381,6 +388,7 @@ namespace NORVAFEN.ViewModels
             }
 
             Result result = null;
+            Exception exception = null;
 
             await Task.Run(async () =>
             {
@@ -401,10 +409,13 @@ namespace NORVAFEN.ViewModels
 
                             
 
-                            Messages.Add(Message);
+                            await Device.InvokeOnMainThreadAsync(() =>
+                            {
+                                Messages.Add(Message);
 
-                            Text = string.Empty;
-                            ScrollToLast();
+                                Text = string.Empty;
+                                ScrollToLast();
+                            });
                             break;
                         // Base64 and Duration were filled by Recorder_AudioInputReceived just
                         // before it called SendMessage.
@@ -425,6 +436,7 @@ namespace NORVAFEN.ViewModels
                 }
                 catch (Exception ex)
                 {
+                    exception = ex;
                     DisplayAlert("Exception", "Some Error occured", "Ok");
                 }
             }).ContinueWith((_re) =>
@@ -484,7 +496,7 @@ namespace NORVAFEN.ViewModels
                             DisplayAlert("Error", result.Message, "Ok");
                         }
                     }
-                    else
+                    else if (exception == null)
                     {
                         DisplayAlert("Error", "Some error occured", "Ok");
                     }
@@ -521,6 +533,7 @@ namespace NORVAFEN.ViewModels
             }
             else
             {
+                isPermissionAsked = true;
                 MessagingCenter.Send("PermissionRequired", "PermissionRequired", Permissions.Microphone);
             }
         }
@@ -631,7 +644,7 @@ namespace NORVAFEN.ViewModels
             }
             catch(Exception ex)
             {
-
+                DisplayAlert("Exception", "Some Error occured", "Ok");
             }
         }
 
@@ -643,10 +656,11 @@ namespace NORVAFEN.ViewModels
         {
             await Task.Run(async () =>
             {
-                Source = ImageSource.FromFile(file.Path);
+                Device.BeginInvokeOnMainThread(() => Source = ImageSource.FromFile(file.Path));
                 var stream = file.GetStreamWithImageRotatedForExternalStorage();
                 file.Dispose();
                 byte[] imageByte;
+                using (stream)
                 using (var memoryStream = new MemoryStream())
                 {
                     stream.CopyTo(memoryStream);
