@@ -278,6 +278,34 @@ namespace NORVAFEN.Tests
         }
 
         [Fact]
+        public void AForumAddedAfterTheListFailedToLoadLeadsBackToTheList()
+        {
+            int forums = app.Store.Forums.Count;
+            try
+            {
+                app.SignInHome("ayesha@example.com", "Student@123");
+                app.Offline(() =>
+                {
+                    app.Open(() => new Pages.ForumPage());
+                    app.OneErrorAlert();
+                });
+                app.Phone.Tap(app.Phone.Screen().Last(i => i.Kind == "Tappable").Number);
+                app.See("Category");
+                app.Phone.Type(app.Phone.Screen().First(i => i.Kind == "Entry").Number, "Mock exam swap");
+                app.Phone.Type(app.Phone.Screen().Where(i => i.Kind == "Entry").ElementAt(1).Number, "Who has a spare mock?");
+                app.Phone.Pick(app.Phone.Screen().First(i => i.Kind == "Picker").Number, 1);
+                app.Phone.Tap(app.Phone.Screen().Last(i => i.Kind == "Tappable").Number);
+                Alert("New forum added successfully!");
+                app.See("How do you plan for BT?");
+                app.See("Mock exam swap");
+            }
+            finally
+            {
+                app.Store.Forums.RemoveRange(forums, app.Store.Forums.Count - forums);
+            }
+        }
+
+        [Fact]
         public void AttendanceRefusesAnEmptyAndAWrongScanAndMarksTheDaysCode()
         {
             int attendances = app.Store.Attendances.Count;

@@ -81,7 +81,7 @@ namespace NORVAFEN.Pages
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "New forum added successfully!", "Ok");
-                        Forums.Add(new EnForum{
+                        Forums?.Add(new EnForum{
                             CategoryId = (CategoryPicker.SelectedItem as EnForumCategory).Id,
                             Content = DescriptionEntry.Text,
                             Title = TitleEntry.Text,

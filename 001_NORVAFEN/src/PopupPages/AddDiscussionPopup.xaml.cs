@@ -90,7 +90,7 @@ namespace NORVAFEN.PopupPages
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "Comment Added SuccessFully!", "Ok");
-                        Discussions.Add(new EnForumDiscussion
+                        Discussions?.Add(new EnForumDiscussion
                         { 
                             DiscussionBy = Util.GetLogin().Name,
                             Color = ((Color)Xamarin.Forms.Application.Current.Resources["Gradient2"]).ToHex(), 
@@ -149,7 +149,7 @@ namespace NORVAFEN.PopupPages
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "Comment Added SuccessFully!", "Ok");
-                        Comments.Add(new EnComment
+                        Comments?.Add(new EnComment
                         { 
                             CommentBy = Util.GetLogin().Name,
                             Content = CommentBox.Text,
