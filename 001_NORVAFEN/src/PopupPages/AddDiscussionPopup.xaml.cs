@@ -76,8 +76,11 @@ namespace NORVAFEN.PopupPages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -87,7 +90,7 @@ namespace NORVAFEN.PopupPages
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "Comment Added SuccessFully!", "Ok");
-                        Discussions.Add(new EnForumDiscussion
+                        Discussions?.Add(new EnForumDiscussion
                         { 
                             DiscussionBy = Util.GetLogin().Name,
                             Color = ((Color)Xamarin.Forms.Application.Current.Resources["Gradient2"]).ToHex(), 
@@ -103,7 +106,7 @@ namespace NORVAFEN.PopupPages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
@@ -132,8 +135,11 @@ namespace NORVAFEN.PopupPages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -143,7 +149,7 @@ namespace NORVAFEN.PopupPages
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "Comment Added SuccessFully!", "Ok");
-                        Comments.Add(new EnComment
+                        Comments?.Add(new EnComment
                         { 
                             CommentBy = Util.GetLogin().Name,
                             Content = CommentBox.Text,
@@ -158,7 +164,7 @@ namespace NORVAFEN.PopupPages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
