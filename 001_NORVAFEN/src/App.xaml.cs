@@ -33,6 +33,7 @@ namespace NORVAFEN
             {
                 Util.SetLanguage("en");
                 LanguageViewModel.Direction = FlowDirection.LeftToRight;
+                LangResource.Culture = new CultureInfo("en");
             }
 
             else

@@ -54,13 +54,16 @@ namespace NORVAFEN
                 }
                 catch (Exception e)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             })
             .ContinueWith(async _res =>
             {
-                if (result != null && result.Data != null)
+                if (result != null && result.Data != null && result.Data.Any())
                 {
                     var login = result.Data.FirstOrDefault();
 
@@ -94,7 +97,7 @@ namespace NORVAFEN
                             ErrorLbl.Text = result.Message;
                         });
                     }
-                    else
+                    else if (result != null)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {

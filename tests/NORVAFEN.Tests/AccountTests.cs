@@ -61,6 +61,12 @@ namespace NORVAFEN.Tests
             app.Phone.Type("Password", "wrong");
             app.Phone.Tap("Sign In");
             app.See("Invalid email or password");
+            // The server out of reach: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Sign In");
+                app.OneErrorAlert();
+            });
             var password = (Entry)app.Phone.Screen().First(i => i.Element is Entry e && e.Placeholder == "Password").Element;
             app.Phone.Tap("<f06e>");
             Assert.False(Main(() => password.IsPassword));
@@ -97,6 +103,11 @@ namespace NORVAFEN.Tests
             app.Phone.Type("Enter Email", "ayesha@example.com");
             app.Phone.Tap("Sign Up");
             app.See("Email already exists");
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Sign Up");
+                app.OneErrorAlert();
+            });
             var email = "hina" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com";
             app.Phone.Type("Enter Email", email);
             app.Phone.Tap("Sign Up");

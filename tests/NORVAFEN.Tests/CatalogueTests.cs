@@ -244,6 +244,13 @@ namespace NORVAFEN.Tests
             var row = app.Phone.Screen().First(i => i.Kind == "Row");
             var photo = OnMain(() => ((Element)row.Element).Descendants().OfType<Image>().Single().Source as UriImageSource);
             Assert.EndsWith("/files/teacher.png", photo.Uri.ToString());
+            // The server out of reach: one error alert, from the main thread.
+            BackHome();
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Our Teachers");
+                app.OneErrorAlert();
+            });
         }
 
         [Fact]

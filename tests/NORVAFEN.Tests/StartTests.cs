@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xamarin.Forms;
 using Xunit;
 
@@ -20,6 +21,30 @@ namespace NORVAFEN.Tests
             Assert.Contains("Strategic Professional", screen);
             Assert.Contains("Business and Technology (BT)", screen);
             Assert.DoesNotContain(screen.Split('\n'), l => l.Trim().EndsWith("Label: ICAEW"));
+            // The server out of reach: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Fresh();
+                app.OneErrorAlert();
+            });
+        }
+
+        [Fact]
+        public void FirstStartOnAnArabicDeviceIsInTheStoredEnglish()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("ar");
+            try
+            {
+                app.SignInHome("sara@example.com", "Student@123");
+                app.See("Incentive Solution");
+                Assert.Equal("en", Android.OS.Looper.MainLooper.Send(() => Utils.Util.GetLanguage()));
+                Assert.Equal(FlowDirection.LeftToRight, Android.OS.Looper.MainLooper.Send(() => App.LanguageViewModel.Direction));
+            }
+            finally
+            {
+                // Other tests run with the machine's culture.
+                CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = null;
+            }
         }
 
         [Fact]

@@ -61,6 +61,12 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("Done");
             Assert.True(On<Pages.HomeDetail>(), app.Phone.Render());
             Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+            // The server out of reach: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Add Student");
+                app.OneErrorAlert();
+            });
         }
 
         [Fact]
@@ -72,6 +78,11 @@ namespace NORVAFEN.Tests
                 FirstName = "Omar", LastName = last, Email = "omar@example.com", ContactNo = "03000000002",
                 Courses = new System.Collections.Generic.List<EnSCourse> { new EnSCourse { CourseId = 2, Expiry = DateTime.Now.AddMonths(3) } },
             }).Result.Data.Single();
+            Assert.Equal("Success", new DefaultApi().DefaultAddStudentAsync(new EnStudent
+            {
+                FirstName = "Hana", LastName = "Next" + last.Substring(6), Email = "hana@example.com", ContactNo = "03000000003",
+                Courses = new System.Collections.Generic.List<EnSCourse> { new EnSCourse { CourseId = 2, Expiry = DateTime.Now.AddMonths(3) } },
+            }).Result.Message);
             app.SignInHome("imran@example.com", "Teacher@123");
             app.Phone.Tap("Assign Courses");
             app.See("Strategic Business Reporting (SBR)");
@@ -96,6 +107,22 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("Please Select Student");
             app.Phone.Tap("Omar " + last);
             Assert.True(app.Phone.WaitFor(() => app.Phone.Screen().Single(i => i.Number == Num("Row", "Management Accounting (MA)", 1)).Text == "[x]", AppFixture.Timeout), app.Phone.Render());
+            // Another student picked next comes with his own assignments only.
+            app.Phone.Tap("Omar " + last);
+            app.Phone.Tap("Hana Next" + last.Substring(6));
+            app.See("Hana Next" + last.Substring(6));
+            Assert.True(app.Phone.WaitFor(() => !app.Phone.Render().Contains("[x]"), AppFixture.Timeout), app.Phone.Render());
+            // With the courses not loaded, Save asks for a student.
+            app.Phone.Back();
+            Assert.True(On<Pages.HomeDetail>(), app.Phone.Render());
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Assign Courses");
+                app.OneErrorAlert();
+            });
+            app.Phone.Tap("Save");
+            app.See("Please select student");
+            app.Phone.Answer("Ok");
 
             app.SignInHome(login.Email, login.Password);
             app.Phone.Tap("My Courses");

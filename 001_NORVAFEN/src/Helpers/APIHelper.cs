@@ -30,7 +30,10 @@ namespace NORVAFEN.Helpers
                 catch (Exception ex)
                 {
                     _ = ex;
-                    await LoaderHelper.HideLoader();
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                    });
                 }
             }).ContinueWith(_ =>
             {
@@ -71,7 +74,10 @@ namespace NORVAFEN.Helpers
                 catch (Exception ex)
                 {
                     _ = ex;
-                    await LoaderHelper.HideLoader();
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                    });
                 }
             }).ContinueWith(_ =>
             {

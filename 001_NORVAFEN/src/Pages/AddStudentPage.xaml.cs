@@ -112,8 +112,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception exp)
                 {
-                    await Helpers.LoaderHelper.HideLoader();
-                    await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await Helpers.LoaderHelper.HideLoader();
+                        await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_re =>
             {
@@ -134,7 +137,7 @@ namespace NORVAFEN.Pages
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", evs.Message, "Ok");
                     }
-                    else
+                    else if (evs != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", "Some error occured", "Ok");
@@ -160,8 +163,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception exp)
                 {
-                    await Helpers.LoaderHelper.HideLoader();
-                    await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await Helpers.LoaderHelper.HideLoader();
+                        await this.DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith(_re =>
             {
@@ -179,7 +185,7 @@ namespace NORVAFEN.Pages
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", evs.Message, "Ok");
                     }
-                    else
+                    else if (evs != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", "Some error occured", "Ok");

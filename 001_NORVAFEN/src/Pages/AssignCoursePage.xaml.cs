@@ -77,7 +77,7 @@ namespace NORVAFEN.Pages
             GetCourses();
             SaveCommand = new Command(OnDataSave);
             StudentTappedCommand = new Command(async () => {
-                if (!UtilHelper.IsPopupExist(typeof(StudentsPopup))) {
+                if (Students != null && !UtilHelper.IsPopupExist(typeof(StudentsPopup))) {
                     await PopupNavigation.Instance.PushAsync(new StudentsPopup(Students) { Page = this });
 
                 }
@@ -87,7 +87,7 @@ namespace NORVAFEN.Pages
         }
 
         private async void OnDataSave(object obj) {
-            selectedCourses = new List<EnCourseWithLect>(Courses.Where(x => x.IsSelected));
+            selectedCourses = Courses?.Where(x => x.IsSelected).ToList();
             if(Student == null) {
                 await DisplayAlert("Info", "Please select student", "Ok");
                 return;
@@ -103,6 +103,7 @@ namespace NORVAFEN.Pages
                     result = await api.DefaultGetStudentsAsync(Util.User.Id);
                 } catch(Exception) {
                     Device.BeginInvokeOnMainThread(async () => {
+                        await LoaderHelper.HideLoader();
                         await DisplayAlert("Exception", "Some Error occured", "Ok");
                     });
                 }
@@ -114,7 +115,7 @@ namespace NORVAFEN.Pages
                     } else if(result != null && !string.IsNullOrEmpty(result.Message)) {
                         await DisplayAlert("Error", result.Message, "Ok");
                         await LoaderHelper.HideLoader();
-                    }else {
+                    }else if (result != null) {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
                     }
@@ -130,6 +131,7 @@ namespace NORVAFEN.Pages
                     result = await api.DefaultGetMyCoursesAsync(Util.User.Id);
                 } catch (Exception) {
                     Device.BeginInvokeOnMainThread(async () => {
+                        await LoaderHelper.HideLoader();
                         await DisplayAlert("Exception", "Some Error occured", "Ok");
                     });
                 }
@@ -141,7 +143,7 @@ namespace NORVAFEN.Pages
                     } else if (result != null && !string.IsNullOrEmpty(result.Message)) {
                         await DisplayAlert("Error", result.Message, "Ok");
                         await LoaderHelper.HideLoader();
-                    } else {
+                    } else if (result != null) {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
                     }
@@ -169,7 +171,7 @@ namespace NORVAFEN.Pages
                         await Navigation.PopAsync();
                     } else if (result != null && !string.IsNullOrEmpty(result.Message)) {
                         await DisplayAlert("Error", result.Message, "Ok");
-                    } else {
+                    } else if (result != null) {
                         await DisplayAlert("Error", "Some error occured", "Ok");
                     }
                 });
@@ -184,12 +186,14 @@ namespace NORVAFEN.Pages
                     result = await api.DefaultGetAssignedCoursesAsync(Util.User.Id, Student.Id);
                 } catch (Exception) {
                     Device.BeginInvokeOnMainThread(async () => {
+                        await LoaderHelper.HideLoader();
                         await DisplayAlert("Exception", "Some Error occured", "Ok");
                     });
                 }
             }).ContinueWith((_) => {
                 Device.BeginInvokeOnMainThread(async () => {
                     if (result != null && result.Data != null) {
+                        Courses.ToList().ForEach(x => x.IsSelected = false);
                         result.Data.ForEach(x => {
                             int index = Courses.ToList().FindIndex(y => y.Id == x.CourseId);
                             Courses[index].IsSelected = true;
@@ -199,7 +203,7 @@ namespace NORVAFEN.Pages
                     } else if (result != null && !string.IsNullOrEmpty(result.Message)) {
                         await DisplayAlert("Error", result.Message, "Ok");
                         await LoaderHelper.HideLoader();
-                    } else {
+                    } else if (result != null) {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");
                     }

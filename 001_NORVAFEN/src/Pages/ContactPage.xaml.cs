@@ -61,7 +61,7 @@ namespace NORVAFEN.Pages
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (result != null && result.Message.Equals("Success"))
+                    if (result != null && result.Message == "Success")
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Info", "Success", "Ok");
@@ -72,7 +72,7 @@ namespace NORVAFEN.Pages
                         await Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

@@ -85,8 +85,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception e)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_) =>
             {
@@ -116,7 +119,7 @@ namespace NORVAFEN.Pages
                         ErrorLbl.Text = result.Message;
                     });
                 }
-                else
+                else if (result != null)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {

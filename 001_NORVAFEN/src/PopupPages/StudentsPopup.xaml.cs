@@ -39,9 +39,9 @@ namespace NORVAFEN.PopupPages
             BindingContext = this;
         }
 
-        private async void SearchBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void SearchBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            await Task.Run(() =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 var searchTxt = e.NewTextValue;
 

@@ -159,9 +159,9 @@ namespace NORVAFEN.Utils
 		public static void SetLastActivity(ActivityType LActivity)
 		{
 			if (!Application.Current.Properties.ContainsKey("Last_Activity"))
-				Application.Current.Properties.Add("Last_Activity", LActivity);
+				Application.Current.Properties.Add("Last_Activity", (int)LActivity);
 			else
-				Application.Current.Properties["Last_Activity"] = LActivity;
+				Application.Current.Properties["Last_Activity"] = (int)LActivity;
 
 			Application.Current.SavePropertiesAsync();
 		}
@@ -171,7 +171,7 @@ namespace NORVAFEN.Utils
 			if (!Application.Current.Properties.ContainsKey("Last_Activity"))
 				return null;
 
-			return (ActivityType)Application.Current.Properties["Last_Activity"];
+			return (ActivityType)(int)Application.Current.Properties["Last_Activity"];
 		}
 
 		public static void ClearLastActivity()

@@ -236,7 +236,7 @@ namespace NORVAFEN.ViewModels
                         EnLogin info = Util.GetLogin();
                         string name = user.FirstName + " " + user.LastName;
                         info.Name = name;
-                        if (!user.Image.Equals(info.Photo))
+                        if (user.Image != null && !user.Image.Equals(info.Photo))
                         {
                             info.Photo = user.Image;
                             UserImage = ImageSource.FromUri(new Uri(info.PhotoUrl));

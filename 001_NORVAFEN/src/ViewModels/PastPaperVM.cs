@@ -182,7 +182,7 @@ namespace NORVAFEN.ViewModels
 
                         DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
 
@@ -241,7 +241,7 @@ namespace NORVAFEN.ViewModels
 
                         DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
 

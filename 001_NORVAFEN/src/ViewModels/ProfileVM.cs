@@ -26,7 +26,7 @@ namespace NORVAFEN.ViewModels
         bool isImageChanged;
 
         private bool EmptyFields => string.IsNullOrEmpty(User?.FirstName) || string.IsNullOrEmpty(User?.LastName) || string.IsNullOrEmpty(User?.PhoneNum);
-        private bool? IsValidNum => User?.PhoneNum?.Length == 11 && User.PhoneNum.Contains("03");
+        private bool? IsValidNum => User?.PhoneNum?.Length == 11 && User.PhoneNum.StartsWith("03");
 
         [DataMember(Name = "PictureSelectCommand", EmitDefaultValue = false)]
         public ICommand PictureSelectCommand { get; set; }
@@ -94,7 +94,7 @@ namespace NORVAFEN.ViewModels
             }
             catch (Exception)
             {
-
+                DisplayAlert("Exception", "Some Error occured", "Ok");
             }
         }
         private async void HandleImage(MediaFile file)
@@ -110,6 +110,7 @@ namespace NORVAFEN.ViewModels
                     img.CopyTo(ms);
                     bytes = ms.ToArray();
                 }
+                img.Dispose();
                 byte[] resizedPhoto = DependencyService.Get<IResizeImage>().ResizeImage(bytes, 500, 500);
                 Base64 = ConvertToBase64(resizedPhoto);
                 if (user != null)
@@ -138,8 +139,11 @@ namespace NORVAFEN.ViewModels
                }
                catch (Exception ex)
                {
-                   await LoaderHelper.HideLoader();
-                   DisplayAlert("Exception", "Some Error occured", "Ok");
+                   Device.BeginInvokeOnMainThread(async () =>
+                   {
+                       await LoaderHelper.HideLoader();
+                       DisplayAlert("Exception", "Some Error occured", "Ok");
+                   });
                }
 
            }).ContinueWith((_) =>
@@ -161,7 +165,7 @@ namespace NORVAFEN.ViewModels
                        await LoaderHelper.HideLoader();
                        DisplayAlert("Error", result.Message, "Ok");
                    }
-                   else
+                   else if (result != null)
                    {
                        await LoaderHelper.HideLoader();
                        DisplayAlert("Error", "Some error occured", "Ok");
@@ -228,7 +232,7 @@ namespace NORVAFEN.ViewModels
                         await LoaderHelper.HideLoader();
                         DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         DisplayAlert("Error", "Some error occured", "Ok");
