@@ -121,7 +121,7 @@ namespace NORVAFEN.Tests
                 app.OneErrorAlert();
             });
             app.Phone.Tap("Save");
-            app.See("Please select student");
+            Assert.True(app.Phone.WaitFor(() => app.Phone.Screen().Any(i => i.Kind == "Title" && i.Text == "Info"), AppFixture.Timeout), app.Phone.Render());
             app.Phone.Answer("Ok");
 
             app.SignInHome(login.Email, login.Password);

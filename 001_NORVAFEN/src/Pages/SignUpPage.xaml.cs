@@ -95,7 +95,7 @@ namespace NORVAFEN.Pages
             {
 
 
-                if (result != null && result.Data != null)
+                if (result != null && result.Data != null && result.Data.Any())
                 {
 
                     Utils.Util.SetLogin(result.Data.FirstOrDefault());
