@@ -85,14 +85,17 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception e)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_) =>
             {
 
 
-                if (result != null && result.Data != null)
+                if (result != null && result.Data != null && result.Data.Any())
                 {
 
                     Utils.Util.SetLogin(result.Data.FirstOrDefault());
@@ -116,7 +119,7 @@ namespace NORVAFEN.Pages
                         ErrorLbl.Text = result.Message;
                     });
                 }
-                else
+                else if (result != null)
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
