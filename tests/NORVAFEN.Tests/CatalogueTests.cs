@@ -110,6 +110,13 @@ namespace NORVAFEN.Tests
             var screen = Screen();
             Assert.Contains("Label: 12.00", screen);
             Assert.Contains("Label: 108.00", screen);
+            // The percent promo follows the courses: none ticked takes nothing off, the course again its tenth.
+            string Sums() => string.Join(" ", new[] { "Amount", "Discount", "Total" }.Select(label =>
+                app.Phone.Screen().SkipWhile(i => i.Text != label).ElementAt(1).Text));
+            app.Phone.Tap(Nth("CheckBox"));
+            Assert.True(app.Phone.WaitFor(() => Sums() == "0.00 0.00 0.00", AppFixture.Timeout), Screen());
+            app.Phone.Pick(Nth("Picker"), 0);
+            Assert.True(app.Phone.WaitFor(() => Sums() == "120.00 12.00 108.00", AppFixture.Timeout), Screen());
 
             app.Phone.Tap("SIGN UP FOR ENROLLMENT");
             app.See("Signup to continue");
@@ -172,6 +179,12 @@ namespace NORVAFEN.Tests
             app.Phone.Pick(Nth("Picker"), 1);
             Assert.True(app.Phone.WaitFor(() => Count("Label: 120.00") == 3, AppFixture.Timeout), Screen());
             app.Phone.Type("promo", "FLAT25");
+            // Without the server the promo lookup fails: one error alert, and the code stays to apply again.
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Apply");
+                app.OneErrorAlert();
+            });
             app.Phone.Tap("Apply");
             Alert("Promo applied Successfully!");
             var screen = Screen();

@@ -54,6 +54,12 @@ namespace NORVAFEN.Tests
             app.Phone.Tap("Continue");
             app.See("Invalid key");
             app.Phone.Answer("Ok");
+            // Without the server the check fails: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Continue");
+                app.OneErrorAlert();
+            });
             Assert.True(string.IsNullOrEmpty(OnMain(() => Util.User.Key)));
             Assert.IsNotType<CourseTabPage>(OnMain(Current));
         }
@@ -138,6 +144,16 @@ namespace NORVAFEN.Tests
             log = Log(() => { app.Phone.Tap("BT Study Text Chapter 1"); app.Phone.WaitIdle(); });
             Assert.Contains("OPEN " + path, log);
             Assert.DoesNotContain("DOWNLOADED", log);
+            // After a restart the lesson's attachment has no path: the stored one opens, nothing is downloaded again.
+            app.Phone.Restart();
+            Assert.True(app.Phone.WaitFor(() => Application.Current.MainPage is NavigationPage nav && nav.CurrentPage is Home, AppFixture.Timeout), app.Phone.Render());
+            app.Phone.WaitIdle();
+            OpenLesson(1);
+            app.Phone.Tap("Books");
+            log = Log(() => { app.Phone.Tap("BT Study Text Chapter 1"); app.Phone.WaitIdle(); });
+            Assert.Contains("OPEN " + path, log);
+            Assert.DoesNotContain("DOWNLOADED", log);
+            Assert.Equal("1:" + path + ",", OnMain(Util.GetDownloadedFiles));
             app.Phone.Tap("Notes");
             app.Phone.Tap("Chapter 1 online notes");
             Assert.True(app.Phone.WaitFor(() => Current() is WebViewPage web && PopupNavigation.Instance.PopupStack.Count == 0, AppFixture.Timeout), app.Phone.Render());
@@ -189,8 +205,11 @@ namespace NORVAFEN.Tests
             Assert.Contains("Label: Ayesha Khan", app.Phone.Render());
             var mark = OnMain(() => page.FindByName<Grid>("PlaceHolderView"));
             Assert.True(app.Phone.WaitFor(() => mark.TranslationX != 0 || mark.TranslationY != 0, AppFixture.Timeout), "the watermark does not move");
+            // The first zoom-in makes the player larger than the page it filled.
+            var player = page.ViewModel.VPlayer;
             app.Phone.Tap("<f00e>");
             app.See("<f010>");
+            Assert.True(OnMain(() => player.WidthRequest > page.Width && player.HeightRequest > page.Height), OnMain(() => player.WidthRequest + "x" + player.HeightRequest));
             app.Phone.Tap("<f010>");
             app.Phone.WaitIdle();
             Assert.DoesNotContain("<f010>", app.Phone.Render());
@@ -225,6 +244,14 @@ namespace NORVAFEN.Tests
         public void ASharedLectureOpensTheVideoPlayerWithItsVideo()
         {
             app.SignInHome("ayesha@example.com", "Student@123");
+            // Without the server the list fails: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Phone.Tap("Shared Lectures");
+                app.OneErrorAlert();
+            });
+            app.Phone.Back();
+            app.See("Shared Lectures");
             app.Phone.Tap("Shared Lectures");
             app.See("Lecture 1: costs");
             app.Phone.Tap(app.Phone.Screen().First(i => i.Kind == "Tappable" && i.Text.Contains("Lecture 1: questions")).Number);

@@ -153,6 +153,13 @@ namespace NORVAFEN.Tests
         public void CoursesPageListsSortsAndEnrolls()
         {
             app.Fresh();
+            // Without the server the list fails: one error alert, from the main thread.
+            app.Offline(() =>
+            {
+                app.Open(() => new Pages.CoursesPage("Courses"));
+                app.OneErrorAlert();
+            });
+            app.Phone.Back();
             app.Open(() => new Pages.CoursesPage("Courses"));
             app.See("Strategic Business Reporting (SBR)");
             Assert.Contains("Title: Courses", app.Phone.Render());

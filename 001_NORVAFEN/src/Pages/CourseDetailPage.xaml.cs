@@ -85,7 +85,7 @@ namespace NORVAFEN.Pages
                             });
                         }
                     }
-                    else
+                    else if (result != null)
                     {
                         if (result != null && !string.IsNullOrEmpty(result.Message))
                             await DisplayAlert("Error", result.Message, "Ok");

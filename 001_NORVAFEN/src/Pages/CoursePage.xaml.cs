@@ -184,8 +184,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) =>
             {
@@ -212,7 +215,7 @@ namespace NORVAFEN.Pages
                             await LoaderHelper.HideLoader();
                             await DisplayAlert("Error", result.Message, "Ok");
                         }
-                        else
+                        else if (result != null)
                         {
                             await LoaderHelper.HideLoader();
                             await DisplayAlert("Error", "Some error occured", "Ok");
@@ -257,7 +260,7 @@ namespace NORVAFEN.Pages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

@@ -59,7 +59,7 @@ namespace NORVAFEN.Pages
             var course = (e.SelectedItem) as EnCourse;
             if (!UtilHelper.isPageAlreadyExist(typeof(CoursePage), Navigation))
             {
-                await Navigation.PushAsync(new CoursePage(course, false));
+                await Navigation.PushAsync(new CoursePage(course, course.isEnrolled != null && (bool)course.isEnrolled));
             }
             else
             {
@@ -107,8 +107,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
 
 
@@ -127,7 +130,7 @@ namespace NORVAFEN.Pages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

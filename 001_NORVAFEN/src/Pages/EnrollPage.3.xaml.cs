@@ -36,6 +36,10 @@ namespace NORVAFEN.Pages
 		protected override async void OnAppearing()
 		{
 			base.OnAppearing();
+			if (vm == null)
+			{
+				vm = new EnrollmentViewModel();
+			}
 			vm.IsLoading = true;
 			await vm.GetWarning();
 			boolConverter = new BoolToVisibilityConverter();

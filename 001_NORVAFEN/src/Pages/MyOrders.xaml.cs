@@ -48,7 +48,7 @@ namespace NORVAFEN.Pages
                         await Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

@@ -77,7 +77,7 @@ namespace NORVAFEN.Pages
                         await HideLoader();
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

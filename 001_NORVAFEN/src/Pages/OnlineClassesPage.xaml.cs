@@ -72,7 +72,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception e)
                 {
-                    Device.BeginInvokeOnMainThread(() => DisplayAlert("Exception", "Some Error occured", "Ok"));
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) => Device.BeginInvokeOnMainThread(async () =>
             {
@@ -87,7 +91,7 @@ namespace NORVAFEN.Pages
                     await LoaderHelper.HideLoader();
                     await DisplayAlert("Error", result.Message, "Ok");
                 }
-                else
+                else if (result != null)
                 {
                     await LoaderHelper.HideLoader();
                     await DisplayAlert("Error", "Some error occured", "Ok");

@@ -63,8 +63,11 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
             }).ContinueWith((_re) =>
             {
@@ -80,7 +83,7 @@ namespace NORVAFEN.Pages
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", res.Message, "Ok");
                     }
-                    else
+                    else if (res != null)
                     {
                         await LoaderHelper.HideLoader();
                         await DisplayAlert("Error", "Some error occured", "Ok");

@@ -52,7 +52,7 @@ namespace NORVAFEN.Pages
             var t = x > oldx ? x - oldx : oldx - x;
             var yt = y > oldy ? y - oldy : oldy - y;
 
-            await PlaceHolderView.TranslateTo(t, yt, 1000, Easing.CubicInOut);
+            await PlaceHolderView.TranslateTo(x, y, 1000, Easing.CubicInOut);
             oldx = x;
             oldy = y;
         }
@@ -132,8 +132,8 @@ namespace NORVAFEN.Pages
 
         async void ZoomInClicked(object sender, EventArgs e)
         {
-            VPlayer.WidthRequest = VPlayer.WidthRequest + (this.Width / 5);
-            VPlayer.HeightRequest = VPlayer.HeightRequest + (this.Height / 5);
+            VPlayer.WidthRequest = (VPlayer.WidthRequest < 0 ? this.Width : VPlayer.WidthRequest) + (this.Width / 5);
+            VPlayer.HeightRequest = (VPlayer.HeightRequest < 0 ? this.Height : VPlayer.HeightRequest) + (this.Height / 5);
             ZoomOut.IsVisible = true;
             await videoScrollView.ScrollToAsync(VPlayer, ScrollToPosition.Center, true);
         }

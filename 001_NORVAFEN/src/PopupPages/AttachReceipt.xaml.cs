@@ -53,18 +53,25 @@ namespace NORVAFEN.PopupPages
         {
             await CrossMedia.Current.Initialize();
 
-            var result = await CrossMedia.Current.PickPhotoAsync(new Plugin.Media.Abstractions.PickMediaOptions());
-
-            if (result != null)
+            try
             {
-                if (string.IsNullOrEmpty(result.Path))
+                var result = await CrossMedia.Current.PickPhotoAsync(new Plugin.Media.Abstractions.PickMediaOptions());
+
+                if (result != null)
                 {
-                    return;
+                    if (string.IsNullOrEmpty(result.Path))
+                    {
+                        return;
+                    }
+                    else
+                    {
+                        HandleImage(result);
+                    }
                 }
-                else
-                {
-                    HandleImage(result);
-                }
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Error", "Unable to get the photo", "Ok");
             }
 
         }
@@ -97,7 +104,7 @@ namespace NORVAFEN.PopupPages
             }
             catch (Exception)
             {
-                
+                await DisplayAlert("Error", "Unable to get the photo", "Ok");
             }
 
 
@@ -125,6 +132,7 @@ namespace NORVAFEN.PopupPages
                         // Byte Array.
                         imgArray = memPic.ToArray();
                     }
+                    imagestream.Dispose();
                     
                     var data = DependencyService.Get<IResizeImage>().ResizeImage(imgArray, 500, 500);
 
@@ -166,8 +174,11 @@ namespace NORVAFEN.PopupPages
                 }
                 catch (Exception e)
                 {
-                    await LoaderHelper.HideLoader();
-                    await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await LoaderHelper.HideLoader();
+                        await DisplayAlert("Exception", "Some Error occured", "Ok");
+                    });
                 }
 
             }).ContinueWith((_re)=> 
@@ -195,7 +206,7 @@ namespace NORVAFEN.PopupPages
                         
                         await DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         

@@ -32,9 +32,14 @@ namespace NORVAFEN.PopupPages {
         }
         async void openGallery() {
             await CrossMedia.Current.Initialize();
-            MediaFile file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions());
-            if (file != null && !string.IsNullOrEmpty(file.Path)) {
-                HandleImage(file);
+            try {
+                MediaFile file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions());
+                if (file != null && !string.IsNullOrEmpty(file.Path)) {
+                    HandleImage(file);
+                }
+            }
+            catch (Exception) {
+                await DisplayAlert("Error", "Unable to get the photo", "Ok");
             }
         }
 
@@ -50,7 +55,9 @@ namespace NORVAFEN.PopupPages {
                     HandleImage(file);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) {
+                await DisplayAlert("Error", "Unable to get the photo", "Ok");
+            }
         }
 
         async void HandleImage(MediaFile file) {
@@ -64,6 +71,7 @@ namespace NORVAFEN.PopupPages {
                     originalImageStream.CopyTo(memory);
                     imageRawData = memory.ToArray();
                 }
+                originalImageStream.Dispose();
 
                 byte[] resizedImageRawData = DependencyService.Get<IResizeImage>().ResizeImage(imageRawData, 500f, 500f);
                 Base64 = ConvertToBase64(resizedImageRawData);

@@ -246,8 +246,9 @@ namespace NORVAFEN.ViewModels
                 }
                 catch (Exception)
                 {
-                    Device.BeginInvokeOnMainThread(() =>
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
+                        await LoaderHelper.HideLoader();
                         DisplayAlert("Exception", "Some Error occured", "Ok");
                     });
                 }
@@ -265,7 +266,7 @@ namespace NORVAFEN.ViewModels
                         await LoaderHelper.HideLoader();
                         DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await LoaderHelper.HideLoader();
                         DisplayAlert("Error", "Some error occured", "Ok");
@@ -325,8 +326,9 @@ namespace NORVAFEN.ViewModels
             await LoaderHelper.ShowLoader();
             if (obj.ContentType != null && obj.ContentType == 1)
             {
-                if (GetFiles().Any(x => x.Id == obj.Id && !string.IsNullOrEmpty(obj.Path)))
+                if (GetFiles().Any(x => x.Id == obj.Id && !string.IsNullOrEmpty(x.Location)))
                 {
+                    obj.Path = GetFiles().Last(x => x.Id == obj.Id && !string.IsNullOrEmpty(x.Location)).Location;
                     OpenFile(obj);
                 }
                 else

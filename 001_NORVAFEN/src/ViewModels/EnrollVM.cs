@@ -25,6 +25,7 @@ namespace NORVAFEN.ViewModels
         object selectedItem;
         ObservableCollection<EnrollTemp> availableCourses;
         double discount;
+        double? promoPercent;
         IO.Swagger.Model.EnCategory _category;
 
         bool _canApplyPromo;
@@ -170,6 +171,8 @@ namespace NORVAFEN.ViewModels
             }
             Amount = 0;
             SelectedCourses.ToList().ForEach(x => Amount += x.Amount.GetValueOrDefault());
+            if (promoPercent != null)
+                Discount = (double)promoPercent * Amount / 100;
             if (SelectedCourses.Count > 0)
             {
                 SelectedCourses.LastOrDefault().BVVisible = false;
@@ -208,11 +211,12 @@ namespace NORVAFEN.ViewModels
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await LoaderHelper.HideLoader();
-                    if (result != null && result.Data != null)
+                    if (result != null && result.Data != null && result.Data.Count > 0)
                     {
                         var promo = result.Data.FirstOrDefault();
                         if (promo.IsPercent != null && (bool)promo.IsPercent)
                         {
+                            promoPercent = (double)promo.Value;
                             double discount = (double)promo.Value * Amount / 100;
                             Discount = discount;
                         }
@@ -229,7 +233,7 @@ namespace NORVAFEN.ViewModels
                     {
                         await Page.DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await Page.DisplayAlert("Error", "Some error occured", "Ok");
                     }
@@ -279,7 +283,7 @@ namespace NORVAFEN.ViewModels
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await LoaderHelper.HideLoader();
-                    if (result!=null && result.Data == null)
+                    if (result!=null && result.Data == null && "Success".Equals(result.Message))
                     {
                         var lst = Enrollment.Courses.Select(x=>x.CourseId).ToList();
                         lst.ToList().ForEach(i =>
@@ -308,7 +312,7 @@ namespace NORVAFEN.ViewModels
                     {
                         await Page.DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else
+                    else if (result != null)
                     {
                         await Page.DisplayAlert("Error", "Some error occured", "Ok");
                     }
