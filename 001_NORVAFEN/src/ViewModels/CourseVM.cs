@@ -326,9 +326,10 @@ namespace NORVAFEN.ViewModels
             await LoaderHelper.ShowLoader();
             if (obj.ContentType != null && obj.ContentType == 1)
             {
-                if (GetFiles().Any(x => x.Id == obj.Id && !string.IsNullOrEmpty(x.Location)))
+                var stored = GetFiles().LastOrDefault(x => x.Id == obj.Id && !string.IsNullOrEmpty(x.Location));
+                if (stored != null)
                 {
-                    obj.Path = GetFiles().Last(x => x.Id == obj.Id && !string.IsNullOrEmpty(x.Location)).Location;
+                    obj.Path = stored.Location;
                     OpenFile(obj);
                 }
                 else
