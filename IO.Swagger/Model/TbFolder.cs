@@ -25,7 +25,7 @@ namespace IO.Swagger.Model
         public string FileUrl { get; set; }
 
         /// <summary>
-        /// The folder the app opened this row from (client only).
+        /// How many folders deep the app was when it loaded this row (client only).
         /// </summary>
         [JsonIgnore]
         public int UID { get; set; }
