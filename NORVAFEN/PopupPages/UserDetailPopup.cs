@@ -83,7 +83,7 @@ namespace NORVAFEN.PopupPages
             {
                 try
                 {
-                    DefaultApi apiInstance = new DefaultApi((Configuration)null);
+                    DefaultApi apiInstance = new DefaultApi(null);
                     result = await apiInstance.DefaultUpdateUserProfileAsync(this.User);
                 }
                 catch (Exception)
