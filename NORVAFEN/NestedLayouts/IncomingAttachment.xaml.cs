@@ -21,13 +21,13 @@ namespace NORVAFEN.NestedLayouts
         {
             // The tapped image inherits the cell's message as its binding context; AttachmentUrl
             // must be an absolute URI.
-            var imageModal = (sender as Image).BindingContext as EnChatMessage;
+            var message = (sender as Image).BindingContext as EnChatMessage;
 
 
             // Only one full-screen image view at a time; tapping again while it is open does
             // nothing.
             if (!isPageExist)
-                await Navigation.PushModalAsync(new ImageViewPage(ImageSource.FromUri(new Uri(imageModal.AttachmentUrl))));
+                await Navigation.PushModalAsync(new ImageViewPage(ImageSource.FromUri(new Uri(message.AttachmentUrl))));
 
         }
     }

@@ -25,12 +25,12 @@ namespace NORVAFEN.NestedLayouts
         async void ImageTapped(object sender, EventArgs e)
         {
             
-            var myFrame = (Image)sender;
-            var chatmsgs = myFrame.BindingContext as EnChatMessage;
+            var image = (Image)sender;
+            var message = image.BindingContext as EnChatMessage;
             if (!isPageExist)
             {
                 // AttachmentUrl must be an absolute URI string, or new Uri throws.
-                await Navigation.PushModalAsync(new ImageViewPage(ImageSource.FromUri(new Uri(chatmsgs.AttachmentUrl))));
+                await Navigation.PushModalAsync(new ImageViewPage(ImageSource.FromUri(new Uri(message.AttachmentUrl))));
             }
         }
     }
