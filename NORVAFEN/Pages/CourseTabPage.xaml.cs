@@ -12,12 +12,12 @@ namespace NORVAFEN.Pages
     public partial class CourseTabPage : TabbedPage
     {
         #region Constructor
-        public CourseTabPage(string _title, EnLesson obj)
+        public CourseTabPage(string _title, EnLesson lesson)
         {
             InitializeComponent();
             // The XAML Title binding resolves against this view model, built from the title and
             // lesson.
-            BindingContext = new CourseVM(_title, obj);
+            BindingContext = new CourseVM(_title, lesson);
         }
         #endregion
     }

@@ -83,9 +83,9 @@ namespace NORVAFEN.Pages
         {
             if (sender.GetType() == typeof(Grid))
             {
-                var obj = (sender as Grid).BindingContext as CourseModel;
-                obj.IsChecked = !obj.IsChecked;
-                SortByTxt.Text = obj?.Name;
+                var sortOption = (sender as Grid).BindingContext as CourseModel;
+                sortOption.IsChecked = !sortOption.IsChecked;
+                SortByTxt.Text = sortOption?.Name;
             }
             SortByList.IsVisible = !SortByList.IsVisible;
         }

@@ -72,7 +72,7 @@ namespace NORVAFEN.Pages
             await Task.Run(async () => {
                 try
                 {
-                    IO.Swagger.Model.EnSignup _Data = new IO.Swagger.Model.EnSignup()
+                    IO.Swagger.Model.EnSignup signup = new IO.Swagger.Model.EnSignup()
                     {
                         Email = EmailEntry_Entry.Text,
                         FirstName = FirstName_Entry.Text,
@@ -81,7 +81,7 @@ namespace NORVAFEN.Pages
                         PhoneNum = Phone_Entry.Text,
                     };
 
-                    result = await api.DefaultSignupAsync(_Data);
+                    result = await api.DefaultSignupAsync(signup);
                 }
                 catch (Exception e)
                 {

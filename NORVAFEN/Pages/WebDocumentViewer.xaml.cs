@@ -23,8 +23,8 @@ namespace NORVAFEN.Pages
         /// <param name="url">URL.</param>
         private WebViewSource GetDocumentUrl(string url)
         {
-            var actualUrl = url.Split('.').Last();
-            if (actualUrl == "png" || actualUrl == "jpg" || actualUrl == "jpeg")
+            var extension = url.Split('.').Last();
+            if (extension == "png" || extension == "jpg" || extension == "jpeg")
             {
                 return url;
             }
