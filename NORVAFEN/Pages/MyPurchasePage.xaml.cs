@@ -26,7 +26,7 @@ namespace NORVAFEN.Pages
             Task.Run(async () => await getMyCourses());
         }
 
-        private async void BundleSelected(object sender, SelectedItemChangedEventArgs e)
+        private async void CourseSelected(object sender, SelectedItemChangedEventArgs e)
         {
             ((ListView)sender).SelectedItem = null;
             if (e.SelectedItem == null)

@@ -21,7 +21,7 @@ namespace NORVAFEN.Pages
         /// <summary>
         /// Only the first payment frame raises this; the others have no tap recognizer.
         /// </summary>
-        private async void StripTapped(object sender, EventArgs e)
+        private async void StripeTapped(object sender, EventArgs e)
         {
             // Push only when absent, so the navigation stack never holds two CardPages; otherwise
             // the existing one is reused.

@@ -38,7 +38,7 @@ namespace NORVAFEN.Pages
         #endregion
 
         #region Events
-        async void OnLecuterTapped(object sender, EventArgs e)
+        async void OnLectureTapped(object sender, EventArgs e)
         {
             var tappedCf = sender as CustomFrame;
             EnSharedLect lect = tappedCf.BindingContext as EnSharedLect;

@@ -15,7 +15,7 @@ namespace NORVAFEN.Pages
             get
             {
                 return string.IsNullOrEmpty(FirstName_Entry.Text) || string.IsNullOrEmpty(LastName_Entry.Text) ||
-                    string.IsNullOrEmpty(Phone_Entry.Text) || string.IsNullOrEmpty(Password_Entry.Text) || string.IsNullOrEmpty(EmailEntry_Entry.Text);
+                    string.IsNullOrEmpty(Phone_Entry.Text) || string.IsNullOrEmpty(Password_Entry.Text) || string.IsNullOrEmpty(Email_Entry.Text);
             }
         }
 
@@ -39,7 +39,7 @@ namespace NORVAFEN.Pages
             {
                 showError("Please enter valid mobile number");
             }
-            else if (!Helpers.UtilHelper.isValidEmail(EmailEntry_Entry.Text))
+            else if (!Helpers.UtilHelper.isValidEmail(Email_Entry.Text))
             {
                 showError("Please enter valid email address");
             }
@@ -74,7 +74,7 @@ namespace NORVAFEN.Pages
                 {
                     IO.Swagger.Model.EnSignup signup = new IO.Swagger.Model.EnSignup()
                     {
-                        Email = EmailEntry_Entry.Text,
+                        Email = Email_Entry.Text,
                         FirstName = FirstName_Entry.Text,
                         LastName = LastName_Entry.Text,
                         Password = Password_Entry.Text,
