@@ -79,9 +79,7 @@ namespace NORVAFEN.Pages
         static readonly Random random = new Random();
         private string GetRandomColor()
         {
-            var rand = random;
-
-            var color = Color.FromRgb(rand.Next(256), rand.Next(256), rand.Next(256));
+            var color = Color.FromRgb(random.Next(256), random.Next(256), random.Next(256));
             return color.ToHex();
         }
         private async void AddNewDiscussionTapped(object sender, EventArgs e)

@@ -172,7 +172,6 @@ namespace NORVAFEN.Pages
                 }
                 catch (Exception ex)
                 {
-                    _ = ex;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         await LoaderHelper.HideLoader();

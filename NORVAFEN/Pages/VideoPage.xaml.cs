@@ -49,9 +49,6 @@ namespace NORVAFEN.Pages
             var x = GetRandomDouble(0, this.Width - this.PlaceHolderView.Width);
             var y = GetRandomDouble(0, this.Height - this.PlaceHolderView.Height);
 
-            var t = x > oldx ? x - oldx : oldx - x;
-            var yt = y > oldy ? y - oldy : oldy - y;
-
             await PlaceHolderView.TranslateTo(x, y, 1000, Easing.CubicInOut);
             oldx = x;
             oldy = y;
@@ -116,8 +113,7 @@ namespace NORVAFEN.Pages
                 seconds = seconds + (x.toTime.Value.TotalSeconds - x.fromTime.TotalSeconds);
                 Console.WriteLine("PS STime: " + x.fromTime + " Etime: " + x.toTime);
             });
-            var fromkt = TimeSpan.FromSeconds(seconds);
-            Console.WriteLine("[TIME ELAPSED] : " + fromkt);
+            Console.WriteLine("[TIME ELAPSED] : " + TimeSpan.FromSeconds(seconds));
         }
 
         public TimeSpan getTime(List<VideoTimes> times)
