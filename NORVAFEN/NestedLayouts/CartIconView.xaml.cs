@@ -15,7 +15,7 @@ namespace NORVAFEN.NestedLayouts
         {
             InitializeComponent();
             // Uses HomeDetail's shared view model, so every cart icon shows the same count.
-            viewModel = HomeDetail.viewModel;
+            viewModel = HomeDetail.cartViewModel;
             BindingContext = viewModel;
         }
 

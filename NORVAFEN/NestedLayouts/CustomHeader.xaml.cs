@@ -23,7 +23,7 @@ namespace NORVAFEN.NestedLayouts
         public CustomHeader()
         {
             InitializeComponent();
-            ViewModel = HomeDetail.viewModel;
+            ViewModel = HomeDetail.cartViewModel;
             // CartView gets its own context so the badge's Count and IsCountervisible bind to the
             // cart view model, while the header's context below lets the Title label bind to this
             // header.

@@ -19,9 +19,9 @@ namespace NORVAFEN.Pages
         {
             InitializeComponent();
             toolbarItemBadge = DependencyService.Get<IToolbarItemBadge>();
-            if (HomeDetail.viewModel.Count > 0)
+            if (HomeDetail.cartViewModel.Count > 0)
             {
-                toolbarItemBadge.SetBadge(this, ToolbarItems.First(),HomeDetail.viewModel.Count.ToString(), Color.Black, Color.White);
+                toolbarItemBadge.SetBadge(this, ToolbarItems.First(),HomeDetail.cartViewModel.Count.ToString(), Color.Black, Color.White);
             }
 
             sortList = new List<string>() { LanguageResources.LangResource.None, LanguageResources.LangResource.Popular,
@@ -66,9 +66,9 @@ namespace NORVAFEN.Pages
                 await System.Threading.Tasks.Task.Delay(1000);
             }
 
-            if (HomeDetail.viewModel.Count > 0)
+            if (HomeDetail.cartViewModel.Count > 0)
             {
-                toolbarItemBadge.SetBadge(this, ToolbarItems.First(), HomeDetail.viewModel.Count.ToString(), Color.Black, Color.White);
+                toolbarItemBadge.SetBadge(this, ToolbarItems.First(), HomeDetail.cartViewModel.Count.ToString(), Color.Black, Color.White);
             }
 
         }

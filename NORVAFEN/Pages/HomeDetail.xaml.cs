@@ -14,7 +14,7 @@ namespace NORVAFEN.Pages
     public partial class HomeDetail : ContentPage
     {
         public MainPageVM ViewModel { get; set; }
-        public static CartViewModel viewModel;
+        public static CartViewModel cartViewModel;
         public static HomeDetail Page { get; set; }
         public HomeDetail()
         {
@@ -23,9 +23,9 @@ namespace NORVAFEN.Pages
             Home.Navigation=base.Navigation;
             ViewModel = Home.MainPageVM;
             BindingContext = ViewModel;
-            if (viewModel == null)
+            if (cartViewModel == null)
             {
-                viewModel = new CartViewModel();
+                cartViewModel = new CartViewModel();
             }
         }
 

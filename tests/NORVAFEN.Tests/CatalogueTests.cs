@@ -301,7 +301,7 @@ namespace NORVAFEN.Tests
                 WaitShown<HomeDetail>();
             }
 
-            OnMain(() => HomeDetail.viewModel.Count = 2);
+            OnMain(() => HomeDetail.cartViewModel.Count = 2);
             try
             {
                 app.Phone.Tap("Bundles");
@@ -309,7 +309,7 @@ namespace NORVAFEN.Tests
                 var toolbar = (AndroidX.AppCompat.Widget.Toolbar)NORVAFEN.Droid.MainActivity.Instance.FindViewById(NORVAFEN.Droid.Resource.Id.toolbar);
                 Assert.True(app.Phone.WaitFor(() => (toolbar.Menu.GetItem(0).Icon as User.Badge.BadgeDrawable)?.Text == "2", AppFixture.Timeout));
             }
-            finally { OnMain(() => HomeDetail.viewModel.Count = 0); }
+            finally { OnMain(() => HomeDetail.cartViewModel.Count = 0); }
             app.Phone.Tap("Sort by None");
             app.Phone.Tap("Popular");
             app.See("Sort by Popular");
