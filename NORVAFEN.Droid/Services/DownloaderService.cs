@@ -88,7 +88,7 @@ namespace NORVAFEN.Droid.Services
             // The file name is the text after the last '/'. For example, ".../docs/unit1.pdf"
             // gives "unit1.pdf". Any query string stays part of the name.
             var path = pathurl.Split('/').Last();
-            DownloadManager manager = (DownloadManager)DownloadManager.FromContext(this);
+            DownloadManager manager = DownloadManager.FromContext(this);
             DownloadManager.Request request = new DownloadManager.Request(Android.Net.Uri.Parse(pathurl));
             request.SetNotificationVisibility(DownloadVisibility.Visible);
 

@@ -34,7 +34,7 @@ namespace NORVAFEN.Droid.Services
             List<string> installedAppsList = new List<string>();
             foreach (var pkgAppInfo in pkgAppsList)
             {
-                ResolveInfo resolveInfo = (ResolveInfo)pkgAppInfo;
+                ResolveInfo resolveInfo = pkgAppInfo;
                 PackageInfo packageInfo = null;
                 try
                 {
