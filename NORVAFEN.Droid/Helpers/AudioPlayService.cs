@@ -50,9 +50,7 @@ namespace NORVAFEN.Droid.Helpers
             mmr.Release();
             // Integer division yields whole seconds, so "90500" gives 90. A null duration string
             // converts to 0.
-            var milliseconds = Convert.ToInt32(time) / 1000;
-
-            return milliseconds;
+            return Convert.ToInt32(time) / 1000;
         }
     }
 }

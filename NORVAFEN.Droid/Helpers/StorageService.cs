@@ -22,8 +22,7 @@ namespace NORVAFEN.Droid.Helpers
         public string GetData()
         {
             ISharedPreferences prefs = Android.App.Application.Context.GetSharedPreferences("USER_DATA", FileCreationMode.Private);
-            var storedData = prefs.GetString("item1", null);
-            return storedData;
+            return prefs.GetString("item1", null);
         }
 
         public void SaveData()
