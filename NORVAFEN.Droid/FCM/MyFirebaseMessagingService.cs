@@ -95,10 +95,10 @@ namespace NORVAFEN.Droid.FCM
             notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
         }
         // Forwards each new registration token to the shared helper.
-        public override void OnNewToken(string p0)
+        public override void OnNewToken(string token)
         {
-            base.OnNewToken(p0);
-            UtilHelper.HandleFCMToken(p0);
+            base.OnNewToken(token);
+            UtilHelper.HandleFCMToken(token);
         }
     }
 }
