@@ -57,14 +57,14 @@ namespace NORVAFEN.Droid.Services
                            var runningApps = appDetector.getRunningApps(context);
 
                            ActivityManager manager = (ActivityManager)context.GetSystemService(Context.ActivityService);
-                           foreach (string packageInfo in packages)
+                           foreach (string packageName in packages)
                            {
                                // Skips this app's own package so it is not restarted.
-                               if (packageInfo != context.PackageName)
+                               if (packageName != context.PackageName)
                                {
                                    try
                                    {
-                                       manager.RestartPackage(packageInfo);
+                                       manager.RestartPackage(packageName);
                                    }
                                    catch (System.Exception ex) { }
                                }
@@ -105,24 +105,24 @@ namespace NORVAFEN.Droid.Services
         private bool validateMicAvailability()
         {
             bool available = true;
-            AudioRecord _audoRecord = new AudioRecord(AudioSource.Mic, 44100, ChannelIn.Mono, Android.Media.Encoding.Default, 44100);
+            AudioRecord audioRecord = new AudioRecord(AudioSource.Mic, 44100, ChannelIn.Mono, Android.Media.Encoding.Default, 44100);
             try
             {
-                if (_audoRecord.RecordingState != RecordState.Stopped)
+                if (audioRecord.RecordingState != RecordState.Stopped)
                 {
                     available = false;
                 }
 
-                _audoRecord.StartRecording();
+                audioRecord.StartRecording();
 
                 // tikrinam vel recording state, ar startino irasymas
-                if (_audoRecord.RecordingState != RecordState.Recording)
+                if (audioRecord.RecordingState != RecordState.Recording)
                 {
-                    _audoRecord.Stop();
+                    audioRecord.Stop();
                     available = false;
                 }
 
-                _audoRecord.Stop();
+                audioRecord.Stop();
 
             }
             catch (System.Exception ex)
@@ -134,8 +134,8 @@ namespace NORVAFEN.Droid.Services
             {
                 // Release runs on every path, including the return in the catch, so this check
                 // never keeps the mic open.
-                _audoRecord.Release();
-                _audoRecord = null;
+                audioRecord.Release();
+                audioRecord = null;
             }
             return available;
         }
