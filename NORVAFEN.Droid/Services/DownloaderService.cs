@@ -87,7 +87,7 @@ namespace NORVAFEN.Droid.Services
 
             // The file name is the text after the last '/'. For example, ".../docs/unit1.pdf"
             // gives "unit1.pdf". Any query string stays part of the name.
-            var path = pathurl.Split('/').Last();
+            var fileName = pathurl.Split('/').Last();
             DownloadManager manager = DownloadManager.FromContext(this);
             DownloadManager.Request request = new DownloadManager.Request(Android.Net.Uri.Parse(pathurl));
             request.SetNotificationVisibility(DownloadVisibility.Visible);
@@ -96,7 +96,7 @@ namespace NORVAFEN.Droid.Services
 
             // Saves into the shared public Downloads folder, not the app-specific folder that
             // GeneratePath points to.
-            request.SetDestinationInExternalPublicDir(global::Android.OS.Environment.DirectoryDownloads, path);
+            request.SetDestinationInExternalPublicDir(global::Android.OS.Environment.DirectoryDownloads, fileName);
             request.SetAllowedOverMetered(true);
             request.SetVisibleInDownloadsUi(true);
             request.SetTitle("LMS");
