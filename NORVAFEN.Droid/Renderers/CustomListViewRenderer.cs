@@ -37,12 +37,12 @@ namespace NORVAFEN.Droid.Renderers
                 if (Element is CustomListView)
                 {
                     var direction = e.FirstVisibleItem > _prevFirstVisibleElement ? "Going down!" : "Going up!";
-                    CustomListView entity = Element as CustomListView;
-                    entity.LastScrollDirection = direction;
-                    entity.AtStartOfList = (e.FirstVisibleItem == 0);
+                    CustomListView listView = Element as CustomListView;
+                    listView.LastScrollDirection = direction;
+                    listView.AtStartOfList = (e.FirstVisibleItem == 0);
                     // Being within two rows of the end counts as the end. For example, 20 items,
                     // first row 15 and 4 visible gives 21 >= 20.
-                    entity.AtLastOfList = e.FirstVisibleItem + e.VisibleItemCount + 2 >= e.TotalItemCount;
+                    listView.AtLastOfList = e.FirstVisibleItem + e.VisibleItemCount + 2 >= e.TotalItemCount;
                     _prevFirstVisibleElement = e.FirstVisibleItem;
                 }
             }
