@@ -21,20 +21,20 @@ namespace NORVAFEN.Droid.Renderers
             {
                 var view = Control ?? Container;
 
-                GradientShadowEffet grd = (GradientShadowEffet)Element.Effects.FirstOrDefault(e => e is GradientShadowEffet);
+                GradientShadowEffet effect = (GradientShadowEffet)Element.Effects.FirstOrDefault(e => e is GradientShadowEffet);
 
-                if (grd != null)
+                if (effect != null)
                 {
-                    var radius = grd.Radius;
+                    var radius = effect.Radius;
 
                     // Elevation takes the radius. TranslationZ averages the two distances, so 4
                     // and 8 give 6.
                     view.Elevation = radius;
-                    view.TranslationZ = (grd.DistanceX + grd.DistanceY) / 2f;
+                    view.TranslationZ = (effect.DistanceX + effect.DistanceY) / 2f;
 
                     // These shadow color setters exist only from Android API level 28.
-                    view.SetOutlineAmbientShadowColor(grd.Color.ToAndroid());
-                    view.SetOutlineSpotShadowColor(grd.Color.ToAndroid());
+                    view.SetOutlineAmbientShadowColor(effect.Color.ToAndroid());
+                    view.SetOutlineSpotShadowColor(effect.Color.ToAndroid());
                 }
             }
             catch (Exception ex)
