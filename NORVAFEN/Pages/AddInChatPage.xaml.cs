@@ -17,20 +17,20 @@ namespace NORVAFEN.Pages
 	[DataContract]
     public partial class AddInChatPage : ContentPage, ISearchPage
 	{
-		private ObservableCollection<EnTeacher> _teachers;
+		private ObservableCollection<EnTeacher> _students;
 
-		[DataMember(Name = "Teachers", EmitDefaultValue = false)]
-		public ObservableCollection<EnTeacher> Teachers
+		[DataMember(Name = "Students", EmitDefaultValue = false)]
+		public ObservableCollection<EnTeacher> Students
 		{
-			get { return _teachers; }
+			get { return _students; }
 			set
 			{
-				_teachers = value;
-				OnPropertyChanged("Teachers");
+				_students = value;
+				OnPropertyChanged("Students");
 			}
 		}
 
-		private List<EnTeacher> teachers;
+		private List<EnTeacher> students;
 		public AddInChatPage()
 		{
 			InitializeComponent();
@@ -39,7 +39,7 @@ namespace NORVAFEN.Pages
 			this.BindingContext = this;
 			Task.Run(async() =>
 			{
-				await getTeachers();
+				await getStudents();
 			});
 		}
 
@@ -55,9 +55,9 @@ namespace NORVAFEN.Pages
 
 		public void HandleSearchBarTextChanged(object sender, string searchBarText)
 		{
-			if (teachers != null)
+			if (students != null)
 			{
-				Teachers = new ObservableCollection<EnTeacher>(teachers.Where(x => x.Name.ToLower().Contains(searchBarText.ToLower())).ToList());
+				Students = new ObservableCollection<EnTeacher>(students.Where(x => x.Name.ToLower().Contains(searchBarText.ToLower())).ToList());
 			}
 		}
 
@@ -74,14 +74,14 @@ namespace NORVAFEN.Pages
 			if (e.SelectedItem == null)
 				return;
 
-			var selectedTeacher = e.SelectedItem as EnTeacher;
+			var selectedStudent = e.SelectedItem as EnTeacher;
 
 
 			var login = new EnLogin
 			{
-				Name = selectedTeacher.Name,
-				Id = selectedTeacher.Id,
-				Photo = selectedTeacher.Photo,
+				Name = selectedStudent.Name,
+				Id = selectedStudent.Id,
+				Photo = selectedStudent.Photo,
 			};
 
 			if (!UtilHelper.isPageAlreadyExist(typeof(ChatPage), Navigation))
@@ -94,7 +94,7 @@ namespace NORVAFEN.Pages
             }
 		}
 
-		private async Task getTeachers()
+		private async Task getStudents()
 		{
 			ResultEnTeacher result = null;
 			DefaultApi _api = new DefaultApi();
@@ -123,8 +123,8 @@ namespace NORVAFEN.Pages
 					if (result != null && result.Data != null)
 					{
 						await LoaderHelper.HideLoader();
-						teachers = result.Data;
-						Teachers = new ObservableCollection<EnTeacher>(result.Data);
+						students = result.Data;
+						Students = new ObservableCollection<EnTeacher>(result.Data);
 					}
 					else if (result != null && !string.IsNullOrEmpty(result.Message))
 					{
@@ -143,12 +143,12 @@ namespace NORVAFEN.Pages
 
 		private int getSelectedIndex()
 		{
-			return Teachers.ToList().FindIndex(x => x.IsSelected);
+			return Students.ToList().FindIndex(x => x.IsSelected);
 		}
 
 		private int getIndex(int id)
 		{
-			return Teachers.ToList().FindIndex(x => x.Id == id);
+			return Students.ToList().FindIndex(x => x.Id == id);
 		}
 
 	}
