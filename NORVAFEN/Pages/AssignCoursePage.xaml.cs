@@ -92,7 +92,7 @@ namespace NORVAFEN.Pages
                 await DisplayAlert("Info", "Please select student", "Ok");
                 return;
             }
-            await SaveShareLecture();
+            await SaveAssignCourses();
         }
 
         private async Task GetStudents() {
@@ -151,7 +151,7 @@ namespace NORVAFEN.Pages
             });
         }
 
-        private async Task SaveShareLecture() {
+        private async Task SaveAssignCourses() {
             await LoaderHelper.ShowLoader();
             Result result = null;
             List<int?> list = new List<int?>();
