@@ -102,13 +102,13 @@ namespace NORVAFEN.Pages
 
         async Task getCourses()
         {
-            ResultEnCourse evs = null;
+            ResultEnCourse result = null;
             await Helpers.LoaderHelper.ShowLoader();
             await Task.Run(async () => {
                 try
                 {
                     var client = new IO.Swagger.Api.DefaultApi();
-                    evs = await client.DefaultGetDirectAllCoursesAsync();
+                    result = await client.DefaultGetDirectAllCoursesAsync();
                 }
                 catch (Exception exp)
                 {
@@ -122,22 +122,22 @@ namespace NORVAFEN.Pages
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (evs != null && evs.Data != null)
+                    if (result != null && result.Data != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
-                        this.Courses = evs.Data.Select(x => new CourseSelection()
+                        this.Courses = result.Data.Select(x => new CourseSelection()
                         {
                             Name = x.Title,
                             Id = x.Id,
                             Expiry = DateTime.Now
                         }).ToList();
                     }
-                    else if (evs != null && !string.IsNullOrEmpty(evs.Message))
+                    else if (result != null && !string.IsNullOrEmpty(result.Message))
                     {
                         await Helpers.LoaderHelper.HideLoader();
-                        await this.DisplayAlert("Error", evs.Message, "Ok");
+                        await this.DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else if (evs != null)
+                    else if (result != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", "Some error occured", "Ok");
@@ -148,7 +148,7 @@ namespace NORVAFEN.Pages
 
         async Task AddStudent()
         {
-            ResultEnStudentAddResp evs = null;
+            ResultEnStudentAddResp result = null;
             await Helpers.LoaderHelper.ShowLoader();
             await Task.Run(async () => {
                 try
@@ -159,7 +159,7 @@ namespace NORVAFEN.Pages
                         Expiry = x.Expiry
                     }).ToList();
                     var client = new IO.Swagger.Api.DefaultApi();
-                    evs = await client.DefaultAddStudentAsync(Student);
+                    result = await client.DefaultAddStudentAsync(Student);
                 }
                 catch (Exception exp)
                 {
@@ -173,19 +173,19 @@ namespace NORVAFEN.Pages
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (evs != null && !string.IsNullOrEmpty(evs.Message) && evs.Message.ToLower().Contains("success"))
+                    if (result != null && !string.IsNullOrEmpty(result.Message) && result.Message.ToLower().Contains("success"))
                     {
                         await Helpers.LoaderHelper.HideLoader();
-                        var data = evs.Data.FirstOrDefault();
+                        var data = result.Data.FirstOrDefault();
                         var messagedata = GetData(data.Email, data.Password, data.Key);
-                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PopupPages.AlertPopup(evs.Message,messagedata, this.Navigation));
+                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PopupPages.AlertPopup(result.Message,messagedata, this.Navigation));
                     }
-                    else if (evs != null && !string.IsNullOrEmpty(evs.Message))
+                    else if (result != null && !string.IsNullOrEmpty(result.Message))
                     {
                         await Helpers.LoaderHelper.HideLoader();
-                        await this.DisplayAlert("Error", evs.Message, "Ok");
+                        await this.DisplayAlert("Error", result.Message, "Ok");
                     }
-                    else if (evs != null)
+                    else if (result != null)
                     {
                         await Helpers.LoaderHelper.HideLoader();
                         await this.DisplayAlert("Error", "Some error occured", "Ok");
