@@ -10,13 +10,11 @@ namespace NORVAFEN.Pages
     {
         #region CTor
 
-        #region CTor
         public BundleePage()
         {
             // Builds the XAML layout, so it must run before any view is used.
             InitializeComponent();
         }
-        #endregion
         #endregion
 
 
