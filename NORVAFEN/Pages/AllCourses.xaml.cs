@@ -81,8 +81,7 @@ namespace NORVAFEN.Pages
             {
                 try
                 {
-                    var response = await new DefaultApi().DefaultGetAllCoursesAsync((Util.IsLoggedIn) ? Util.User.Id : 0);
-                    result = response;
+                    result = await new DefaultApi().DefaultGetAllCoursesAsync((Util.IsLoggedIn) ? Util.User.Id : 0);
                 }
                 catch (Exception ex)
                 {

@@ -27,9 +27,7 @@ namespace NORVAFEN.Pages
         {
             var tap = sender as Grid;
 
-            var tappedVideo = tap.BindingContext as EnVideoUrl;
-
-            Video = tappedVideo;
+            Video = tap.BindingContext as EnVideoUrl;
 
             GetUserProfile();
         }
