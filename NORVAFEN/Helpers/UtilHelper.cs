@@ -17,8 +17,8 @@ namespace NORVAFEN.Helpers
         /// <summary>
         /// The EnrollVM and category that EnrollVM hands over to the EnrollPage it opens.
         /// </summary>
-        public static EnrollVM EnrollViewModelx { get; set; }
-        public static EnCategory Categoryx { get; set; }
+        public static EnrollVM EnrollViewModel { get; set; }
+        public static EnCategory EnrollCategory { get; set; }
 
         /// <summary>
         /// True when a page of this type is on the navigation stack.

@@ -22,15 +22,15 @@ namespace NORVAFEN.Pages
             InitializeComponent();
             BindableLayout.SetItemTemplate(SelectedList, CreateMonthItemTemplate());
 
-            if (UtilHelper.EnrollViewModelx == null)
+            if (UtilHelper.EnrollViewModel == null)
             {
                 ViewModel = new EnrollVM(category);
             }
             else
             {
-                ViewModel = UtilHelper.EnrollViewModelx;
+                ViewModel = UtilHelper.EnrollViewModel;
             }
-            UtilHelper.EnrollViewModelx = null;
+            UtilHelper.EnrollViewModel = null;
             this.BindingContext = ViewModel;
             ViewModel.Refresh("Text");
         }

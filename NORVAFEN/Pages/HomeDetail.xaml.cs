@@ -367,7 +367,7 @@ namespace NORVAFEN.Pages
                 case ActivityType.Enrollment:
                     if (Navigation.ModalStack.Count == 0)
                     {
-                        await Navigation.PushModalAsync(new EnrollPage(UtilHelper.Categoryx));
+                        await Navigation.PushModalAsync(new EnrollPage(UtilHelper.EnrollCategory));
                     }
                     break;
             }

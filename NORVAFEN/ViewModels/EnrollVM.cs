@@ -89,8 +89,8 @@ namespace NORVAFEN.ViewModels
                 }
                 else
                 {
-                    UtilHelper.EnrollViewModelx = this;
-                    UtilHelper.Categoryx = Category;
+                    UtilHelper.EnrollViewModel = this;
+                    UtilHelper.EnrollCategory = Category;
                     Util.SetLastActivity(ActivityType.Enrollment);
                     Application.Current.MainPage = new NavigationPage(new Pages.SignUpPage());
                 }
