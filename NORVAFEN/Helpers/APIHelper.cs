@@ -85,7 +85,7 @@ namespace NORVAFEN.Helpers
                 // the cast throws.
                 if (result != null && result.Data != null)
                 {
-                    Util.IsiOSSecure((bool)result.Data);
+                    Util.SetIsiOSSecure((bool)result.Data);
                 }
             });
         }

@@ -201,7 +201,7 @@ namespace NORVAFEN.Utils
 			Preferences.Set("IsProfileCompletedNew", isCompleted);
 		}
 
-		public static void IsiOSSecure(bool isSecure)
+		public static void SetIsiOSSecure(bool isSecure)
 		{
 			Preferences.Set("IsiOSSecure", isSecure);
 		}
