@@ -1,4 +1,5 @@
 using IO.Swagger.Model;
+using NORVAFEN.Enums;
 using NORVAFEN.NestedLayouts;
 using NORVAFEN.Utils;
 using Xamarin.Essentials;
@@ -34,13 +35,13 @@ namespace NORVAFEN.Templates
             {
                 switch (message.MessageType)
                 {
-                    case 1:
+                    case (int)MessageType.Message:
                         return message.SentBy == Util.User.Id ? outgoingMessageTemplate : incomingMessageTemplate;
 
-                    case 2:
+                    case (int)MessageType.VoiceMessage:
                         return message.SentBy == Util.User.Id ? outgoingAudio : incomingAudio;
 
-                    case 3:
+                    case (int)MessageType.Attachment:
                         return message.SentBy == Util.User.Id ? outgoingAttachment : incomingAttachment;
 
                     default:
