@@ -10,8 +10,7 @@ namespace NORVAFEN.Controls
         public GradientMode Mode { get { return mode; } }
         public Color[] ColorList { 
             get {
-                    var colorsArray=Colors.Split(',').Select(i => Color.FromHex(i.Trim())).ToArray();
-                    return colorsArray;
+                    return Colors.Split(',').Select(i => Color.FromHex(i.Trim())).ToArray();
                 } 
             }
         public string Locations { get {return locations; } }
