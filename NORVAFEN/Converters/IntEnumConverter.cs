@@ -11,7 +11,7 @@ namespace NORVAFEN.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is Enum ? (object)System.Convert.ToInt32(value) : value;
+            return value is Enum ? System.Convert.ToInt32(value) : value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
