@@ -57,8 +57,8 @@ namespace NORVAFEN.Helpers
             if (PopupNavigation.Instance.PopupStack.Count > 0)
 
             {
-                var index = PopupNavigation.Instance.PopupStack.Where(x => x.GetType() == typeof(AppLoader)).ToList().Count;
-                if (index > 0)
+                var count = PopupNavigation.Instance.PopupStack.Where(x => x.GetType() == typeof(AppLoader)).ToList().Count;
+                if (count > 0)
                 {
                     return false;
                 }
