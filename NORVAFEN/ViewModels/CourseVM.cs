@@ -32,7 +32,7 @@ namespace NORVAFEN.ViewModels
         ObservableCollection<EnAttachment> attachments;
         static EnAttachment downloading;
         ObservableCollection<EnOnlineClass> _onlineClasses;
-        static CourseVM zv;
+        static CourseVM instance;
         Page Page { get { return Application.Current.MainPage; } }
         INavigation Navigation { get { return Page.Navigation; } }
 
@@ -41,15 +41,15 @@ namespace NORVAFEN.ViewModels
 
         public static CourseVM Instance
         {
-            set { zv = value; }
+            set { instance = value; }
         }
 
         public CourseVM(string _title, EnLesson obj)
         {
             Attachments = new ObservableCollection<EnAttachment>(obj.Attachments);
             CourseAttachments = new ObservableCollection<EnAttachment2>(obj.CourseAttachments);
-            if (zv != null)
-                MessagingCenter.Unsubscribe<string, string>(zv, "DownloadFinishedMessage");
+            if (instance != null)
+                MessagingCenter.Unsubscribe<string, string>(instance, "DownloadFinishedMessage");
             Instance = this;
             VideoTappedCommand = new Command(VideoTapped);
             AddNewCommentCommand = new Command(AddNewComment);
