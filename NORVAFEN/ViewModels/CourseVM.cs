@@ -364,19 +364,19 @@ namespace NORVAFEN.ViewModels
 
             var ids = downloadedId.Split(',');
 
-            List<DownloadedFile> dd = new List<DownloadedFile>();
+            List<DownloadedFile> files = new List<DownloadedFile>();
             ids.ToList().ForEach(x =>
             {
-                var n = x.Split(':');
-                DownloadedFile d = new DownloadedFile
+                var parts = x.Split(':');
+                DownloadedFile file = new DownloadedFile
                 {
-                    Id = Int32.Parse(n.FirstOrDefault()),
-                    Location = n.LastOrDefault()
+                    Id = Int32.Parse(parts.FirstOrDefault()),
+                    Location = parts.LastOrDefault()
                 };
-                dd.Add(d);
+                files.Add(file);
             });
 
-            return dd;
+            return files;
         }
 
     }
