@@ -193,9 +193,9 @@ namespace NORVAFEN.ViewModels
 
 
         }
-        async void DisplayAlert(string v1, string v2, string v3)
+        async void DisplayAlert(string title, string message, string cancel)
         {
-            await Page.DisplayAlert(v1, v2, v3);
+            await Page.DisplayAlert(title, message, cancel);
         }
         void GetMore(int? id)
         {
