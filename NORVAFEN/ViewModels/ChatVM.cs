@@ -199,8 +199,8 @@ namespace NORVAFEN.ViewModels
             ChatUser = chatUser;
             // "PermissionGranted" for the microphone starts recording, completing a Record call
             // that first had to ask for permission.
-            MessagingCenter.Subscribe<string>(this, "StopRecording", async (a) => await StopRecording());
-            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", (a, b) => { if (b == Permissions.Microphone && isPermissionAsked) { isPermissionAsked = false; Record(null); } });
+            MessagingCenter.Subscribe<string>(this, "StopRecording", async (sender) => await StopRecording());
+            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", (sender, permission) => { if (permission == Permissions.Microphone && isPermissionAsked) { isPermissionAsked = false; Record(null); } });
             MessagingCenter.Subscribe<string, int>(this, "UpdateChat", (sender, messageID) =>
              {
                  UpdateMessages(messageID);

@@ -124,9 +124,9 @@ namespace NORVAFEN.ViewModels
                 }
 
             });
-            LoadMoreFolderCommand = new Command(async (a) =>
+            LoadMoreFolderCommand = new Command(async (obj) =>
             {
-                var model = a as TbFolder;
+                var model = obj as TbFolder;
                 if (model.Type == "folder")
                 {
                     BackText = model.Name;
