@@ -19,7 +19,7 @@ namespace NORVAFEN.ViewModels
                 direction = value;
                 OnPropertychnaged("Direction");
                 Utils.Util.Direction = value;
-                Pages.Home.MainPageVM?.IPropertyChanged();
+                Pages.Home.MainPageVM?.OnLanguageChanged();
 
             }
         }

@@ -48,7 +48,7 @@ namespace NORVAFEN.ViewModels
             UserImage = ImageSource.FromUri(new Uri(User.PhotoUrl));
         }
 
-        public void IPropertyChanged()
+        public void OnLanguageChanged()
         {
             OnPropertychnaged("IncentiveSolution");
             OnPropertychnaged("Courses");
