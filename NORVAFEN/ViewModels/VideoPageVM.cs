@@ -38,7 +38,7 @@ namespace NORVAFEN.ViewModels
         bool isLoading;
         bool canZoomInOut;
         int skipSecondsCount;
-        double progressd;
+        double progress;
         double maximum = SkipSeconds;
         double advProgress;
         double advLength = 1;
@@ -132,10 +132,10 @@ namespace NORVAFEN.ViewModels
             set { skipSecondsCount = value; OnPropertychnaged(); }
         }
 
-        public double Progressd
+        public double Progress
         {
-            get => progressd;
-            set { progressd = value; OnPropertychnaged(); }
+            get => progress;
+            set { progress = value; OnPropertychnaged(); }
         }
 
         public double Maximum
@@ -302,7 +302,7 @@ namespace NORVAFEN.ViewModels
                     {
                         Maximum = SkipSeconds;
                         SkipSecondsCount = SkipSeconds;
-                        Progressd = 0;
+                        Progress = 0;
                         Skipable = true;
                     }
                     break;
@@ -322,7 +322,7 @@ namespace NORVAFEN.ViewModels
             if (Skipable)
             {
                 SkipSecondsCount = Math.Max(0, SkipSeconds - elapsed);
-                Progressd = Math.Min(SkipSeconds, elapsed);
+                Progress = Math.Min(SkipSeconds, elapsed);
                 if (SkipSecondsCount == 0)
                 {
                     Skipable = false;
