@@ -463,8 +463,8 @@ namespace NORVAFEN.ViewModels
                                 Message.StudentId = 0;
                             }
 
-                            // A sent message of type 1 is not added here.
-                            if (Message.MessageType != 1)
+                            // A sent text message is not added here: it was added before sending.
+                            if (Message.MessageType != (int)MessageType.Message)
                             {
                                 Messages.Add(Message);
                             }
@@ -486,7 +486,7 @@ namespace NORVAFEN.ViewModels
                             };
                             Text = string.Empty;
 
-                            if (Message.MessageType != 1)
+                            if (Message.MessageType != (int)MessageType.Message)
                             {
                                 ScrollToLast(false);
                             }
