@@ -77,7 +77,7 @@ namespace NORVAFEN.ViewModels
             User = new VideoUser { Name = login?.Name, RollNumber = login?.Id?.ToString() };
             IsLoading = true;
             Source = string.IsNullOrEmpty(url) ? null : VideoSource.FromUri(url);
-            // The advert that plays before the lesson: advert.mp4 among the server's files (a blank placeholder on the server stand-in).
+            // The advert that plays before the lesson: advert.mp4 among the server's files.
             AdvSource = VideoSource.FromUri(Api.Model.Constants.BASE_IMAGE_URL + "advert.mp4");
             LoadRegistrationNo();
         }
