@@ -199,8 +199,8 @@ namespace NORVAFEN.ViewModels
             ChatUser = chatUser;
             // "PermissionGranted" for the microphone starts recording, completing a Record call
             // that first had to ask for permission.
-            MessagingCenter.Subscribe<string>(this, "StopRecording", async (a) => await StopRecording());
-            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", (a, b) => { if (b == Permissions.Microphone && isPermissionAsked) { isPermissionAsked = false; Record(null); } });
+            MessagingCenter.Subscribe<string>(this, "StopRecording", async (sender) => await StopRecording());
+            MessagingCenter.Subscribe<string, Permissions>(this, "PermissionGranted", (sender, permission) => { if (permission == Permissions.Microphone && isPermissionAsked) { isPermissionAsked = false; Record(null); } });
             MessagingCenter.Subscribe<string, int>(this, "UpdateChat", (sender, messageID) =>
              {
                  UpdateMessages(messageID);
@@ -463,8 +463,8 @@ namespace NORVAFEN.ViewModels
                                 Message.StudentId = 0;
                             }
 
-                            // A sent message of type 1 is not added here.
-                            if (Message.MessageType != 1)
+                            // A sent text message is not added here: it was added before sending.
+                            if (Message.MessageType != (int)MessageType.Message)
                             {
                                 Messages.Add(Message);
                             }
@@ -486,7 +486,7 @@ namespace NORVAFEN.ViewModels
                             };
                             Text = string.Empty;
 
-                            if (Message.MessageType != 1)
+                            if (Message.MessageType != (int)MessageType.Message)
                             {
                                 ScrollToLast(false);
                             }

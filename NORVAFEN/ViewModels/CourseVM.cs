@@ -32,7 +32,7 @@ namespace NORVAFEN.ViewModels
         ObservableCollection<EnAttachment> attachments;
         static EnAttachment downloading;
         ObservableCollection<EnOnlineClass> _onlineClasses;
-        static CourseVM zv;
+        static CourseVM instance;
         Page Page { get { return Application.Current.MainPage; } }
         INavigation Navigation { get { return Page.Navigation; } }
 
@@ -41,15 +41,15 @@ namespace NORVAFEN.ViewModels
 
         public static CourseVM Instance
         {
-            set { zv = value; }
+            set { instance = value; }
         }
 
         public CourseVM(string _title, EnLesson obj)
         {
             Attachments = new ObservableCollection<EnAttachment>(obj.Attachments);
             CourseAttachments = new ObservableCollection<EnAttachment2>(obj.CourseAttachments);
-            if (zv != null)
-                MessagingCenter.Unsubscribe<string, string>(zv, "DownloadFinishedMessage");
+            if (instance != null)
+                MessagingCenter.Unsubscribe<string, string>(instance, "DownloadFinishedMessage");
             Instance = this;
             VideoTappedCommand = new Command(VideoTapped);
             AddNewCommentCommand = new Command(AddNewComment);
@@ -364,19 +364,19 @@ namespace NORVAFEN.ViewModels
 
             var ids = downloadedId.Split(',');
 
-            List<DownloadedFile> dd = new List<DownloadedFile>();
+            List<DownloadedFile> files = new List<DownloadedFile>();
             ids.ToList().ForEach(x =>
             {
-                var n = x.Split(':');
-                DownloadedFile d = new DownloadedFile
+                var parts = x.Split(':');
+                DownloadedFile file = new DownloadedFile
                 {
-                    Id = Int32.Parse(n.FirstOrDefault()),
-                    Location = n.LastOrDefault()
+                    Id = Int32.Parse(parts.FirstOrDefault()),
+                    Location = parts.LastOrDefault()
                 };
-                dd.Add(d);
+                files.Add(file);
             });
 
-            return dd;
+            return files;
         }
 
     }
