@@ -28,7 +28,7 @@ namespace IO.Swagger.Model
         /// How many folders deep the app was when it loaded this row (client only).
         /// </summary>
         [JsonIgnore]
-        public int UID { get; set; }
+        public int Depth { get; set; }
 
         [JsonIgnore]
         public string Icon

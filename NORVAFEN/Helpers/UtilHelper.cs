@@ -15,7 +15,8 @@ namespace NORVAFEN.Helpers
     public static class UtilHelper
     {
         /// <summary>
-        /// The EnrollVM and category that EnrollVM hands over to the EnrollPage it opens.
+        /// The EnrollVM and category kept when a logged-out user checks out, for the EnrollPage
+        /// that HomeDetail opens again after sign-in.
         /// </summary>
         public static EnrollVM EnrollViewModel { get; set; }
         public static EnCategory EnrollCategory { get; set; }

@@ -49,7 +49,7 @@ namespace NORVAFEN.ViewModels
         {
             get
             {
-                return UID == 0;
+                return Depth == 0;
             }
         }
         DefaultApi api;
@@ -94,7 +94,7 @@ namespace NORVAFEN.ViewModels
 
         List<TbFolder> AllSubFolders { get; set; }
 
-        public int UID { get; set; }
+        public int Depth { get; set; }
         #endregion
 
 
@@ -115,10 +115,10 @@ namespace NORVAFEN.ViewModels
 
             BackCommand = new Command(() =>
             {
-                UID--;
-                AllSubFolders.RemoveAll(x => x.UID > UID);
+                Depth--;
+                AllSubFolders.RemoveAll(x => x.Depth > Depth);
                 OnPropertychnaged("IsMainFolder");
-                if (UID != 0)
+                if (Depth != 0)
                 {
                     SubFolders = GetSubFolder();
                 }
@@ -200,7 +200,7 @@ namespace NORVAFEN.ViewModels
         void GetMore(int? id)
         {
             ResultTbFolder result = null;
-            UID++;
+            Depth++;
             LoaderHelper.ShowLoader();
             Task.Run(async () =>
             {
@@ -228,7 +228,7 @@ namespace NORVAFEN.ViewModels
                         SubFolders = new ObservableCollection<TbFolder>(result.Data);
                         result.Data.ForEach((x) =>
                         {
-                            x.UID = UID;
+                            x.Depth = Depth;
                             AllSubFolders.Add(x);
                         });
                         OnPropertychnaged("IsMainFolder");
@@ -252,7 +252,7 @@ namespace NORVAFEN.ViewModels
         }
         ObservableCollection<TbFolder> GetSubFolder()
         {
-            return new ObservableCollection<TbFolder>(AllSubFolders.Where(x => x.UID == UID));
+            return new ObservableCollection<TbFolder>(AllSubFolders.Where(x => x.Depth == Depth));
         }
         #endregion
     }
